@@ -63,6 +63,7 @@ public static class Program
     public static void Main()
     {
         Scene.Build();
+        Frame();
         Thread reader = new Thread(() =>
         {
             string line;

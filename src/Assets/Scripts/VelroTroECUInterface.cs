@@ -456,7 +456,7 @@ public class VelroTroECUInterface_001
 					GridFlags.syncedWithECU = false;
 
 					string extension = ".augee";
-					string name = ".\\eeprom\\Auto Saves\\Auto Save "+System.DateTime.Now.Day.ToString()+"."+System.DateTime.Now.Month.ToString()+"."+System.DateTime.Now.Year.ToString();
+					string name = "./eeprom/Auto Saves/Auto Save "+System.DateTime.Now.Day.ToString()+"."+System.DateTime.Now.Month.ToString()+"."+System.DateTime.Now.Year.ToString();
 					int index = 0;
 					string attempt = name + extension;
 

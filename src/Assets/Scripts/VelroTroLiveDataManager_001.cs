@@ -119,7 +119,7 @@ public static class VelroTroLiveDataManager_001
         }
 
         string extension = ".csv";
-        logPath = ".\\log\\" + DateTime.Now.Day.ToString() + "." + DateTime.Now.Month.ToString() + "." + DateTime.Now.Year.ToString();
+        logPath = "./log/" + DateTime.Now.Day.ToString() + "." + DateTime.Now.Month.ToString() + "." + DateTime.Now.Year.ToString();
         UnityEngine.Debug.Log(logPath);
         UnityEngine.Debug.Log("Streams: " + dataStreams.Count);
 

@@ -148,7 +148,7 @@ public class FileBrowser : DragMenu
 	private void LoadFile( string filename ){
 		
 		List<GridData> loadedGrids = null;
-		string dir = ".\\eeprom\\";
+		string dir = "./eeprom/";
         
 
 		if ( File.Exists(dir + filename) ){
@@ -192,7 +192,7 @@ public class FileBrowser : DragMenu
 
 	private void SaveFile( string filename ){
         
-		string dir = ".\\eeprom\\";
+		string dir = "./eeprom/";
         int num = 0;
         string unique_filename;
 		string actual_file_path = dir + filename;

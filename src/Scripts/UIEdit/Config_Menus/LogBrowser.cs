@@ -108,7 +108,7 @@ public class LogBrowser : DragMenu
     {
 
         string extension = ".csv";
-        string dir = ".\\log\\";
+        string dir = "./log/";
         string file_path = dir + filename + extension;
         string[] text;
         string readData = string.Empty;
