@@ -152,7 +152,7 @@ namespace UnityEngine
         public static void Scroll(float delta)
         {
             scrollWheel = delta;
-            events.Add(new Event { type = EventType.ScrollWheel, delta = new Vector2(0, -delta), mousePosition = GUIMousePosition });
+            events.Add(new Event { type = EventType.ScrollWheel, delta = new Vector2(0, -10 * delta), mousePosition = GUIMousePosition });
         }
 
         internal static List<Event> TakeEvents()
