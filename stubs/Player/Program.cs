@@ -198,12 +198,13 @@ public static class Program
         Input.MoveMouse(float.Parse(x, CultureInfo.InvariantCulture), Screen.height - float.Parse(y, CultureInfo.InvariantCulture));
     }
 
+    // A press frame, a release frame, and one more frame for what the click does at the end of a frame.
     private static void Click()
     {
         Input.PressButton(0);
         Frame();
         Input.ReleaseButton(0);
-        Frame();
+        Frames(2);
     }
 
     private static void ClickText(string text)
