@@ -48,7 +48,7 @@ public static class XMLHelper
 		xmlWriter.WriteStartElement("Options");
 		for (int i = 0; i < optionsMenu.GetNumStats(); i++)
 		{
-			xmlWriter.WriteAttributeString(optionsMenu.GetName(i), optionsMenu.GetValue(i).ToString());
+			xmlWriter.WriteAttributeString(XmlConvert.EncodeLocalName(optionsMenu.GetName(i)), optionsMenu.GetValue(i).ToString());
 		}
 
 		xmlWriter.WriteEndElement();
