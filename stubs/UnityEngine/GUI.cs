@@ -27,7 +27,6 @@ namespace UnityEngine
         public KeyCode keyCode;
         public char character;
         public Vector2 delta;
-        public int button;
     }
 
     public class GUIContent

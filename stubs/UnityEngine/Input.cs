@@ -14,14 +14,10 @@ namespace UnityEngine
         Backspace,
         Tab,
         Return,
-        Escape,
-        Space,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow,
         DownArrow,
-        RightArrow,
-        LeftArrow,
         LeftShift
     }
 
@@ -117,14 +113,14 @@ namespace UnityEngine
         public static void PressButton(int button)
         {
             buttons[button] = buttonsDown[button] = true;
-            events.Add(new Event { type = EventType.MouseDown, button = button, mousePosition = GUIMousePosition });
+            events.Add(new Event { type = EventType.MouseDown, mousePosition = GUIMousePosition });
         }
 
         public static void ReleaseButton(int button)
         {
             buttons[button] = false;
             buttonsUp[button] = true;
-            events.Add(new Event { type = EventType.MouseUp, button = button, mousePosition = GUIMousePosition });
+            events.Add(new Event { type = EventType.MouseUp, mousePosition = GUIMousePosition });
         }
 
         public static void PressKey(KeyCode key)

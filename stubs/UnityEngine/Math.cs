@@ -49,11 +49,6 @@ namespace UnityEngine
         {
             return new Vector3(v.x, v.y, 0);
         }
-
-        public override string ToString()
-        {
-            return string.Format("({0:F1}, {1:F1})", x, y);
-        }
     }
 
     public struct Vector3

@@ -126,15 +126,9 @@ namespace UnityEngine
 
     public enum TextAnchor
     {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
         MiddleLeft,
         MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        MiddleRight
     }
 
     public class TextMesh : Component
