@@ -95,12 +95,13 @@ public class ConnectionJobTests
         }
     }
 
-    // Get and Set ECU RAM do nothing while the ECU is busy answering a live data request: the user clicks again.
+    // Get and Set ECU RAM do nothing while the ECU is busy answering a live data request (two frames in three):
+    // the user clicks again, a frame later each time.
     private static void ClickUntil(PlayerRun player, string item, string printed, int times)
     {
         for (int i = 0; i < 10 && player.Output.Split(printed).Length <= times; i++)
         {
-            player.Send("click Communications", "click " + item);
+            player.Send("wait 1", "click Communications", "click " + item);
             player.ShowNow();
         }
         player.WaitFor(printed, times);
