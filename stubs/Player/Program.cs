@@ -211,7 +211,7 @@ public static class Program
     {
         int n = 1;
         int space = text.LastIndexOf(' ');
-        if (space > 0 && !EngineLoop.Screen.Any(r => r.text == text) && int.TryParse(text.Substring(space + 1), out n))
+        if (space > 0 && !EngineLoop.LastScreen.Any(r => r.text == text) && int.TryParse(text.Substring(space + 1), out n))
         {
             text = text.Substring(0, space);
         }
@@ -219,10 +219,10 @@ public static class Program
         {
             n = 1;
         }
-        GUI.Record[] matches = EngineLoop.Screen.Where(r => r.text == text).ToArray();
+        GUI.Record[] matches = EngineLoop.LastScreen.Where(r => r.text == text).ToArray();
         if (matches.Length == 0)
         {
-            matches = EngineLoop.Screen.Where(r => r.text != null && r.text.StartsWith(text)).ToArray();
+            matches = EngineLoop.LastScreen.Where(r => r.text != null && r.text.StartsWith(text)).ToArray();
         }
         if (n < 1 || n > matches.Length)
         {
@@ -238,7 +238,7 @@ public static class Program
     // the background colour and the sound playing.
     private static void Show()
     {
-        foreach (GUI.Record record in EngineLoop.Screen)
+        foreach (GUI.Record record in EngineLoop.LastScreen)
         {
             Console.WriteLine("  " + record);
         }

@@ -40,7 +40,7 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
 
         // What the last Repaint pass put on the screen.
-        public static List<GUI.Record> Screen { get; private set; } = new List<GUI.Record>();
+        public static List<GUI.Record> LastScreen { get; private set; } = new List<GUI.Record>();
 
         public static IEnumerable<GameObject> Objects
         {
@@ -81,7 +81,7 @@ namespace UnityEngine
                 }
                 GUI.EndPass();
             }
-            Screen = GUI.TakeRecord();
+            LastScreen = GUI.TakeRecord();
             foreach (Object obj in destroyAtEndOfFrame.ToList())
             {
                 DestroyNow(obj);

@@ -2,7 +2,7 @@
 // Nothing is drawn. Every control gets a rect (GUILayout places them in areas, groups and scroll views, sizing
 // text at a fixed width per character); a button answers a click (down and up on it), a text field takes the
 // keyboard focus on a click and edits with typed characters and Backspace; the Repaint pass records what is on
-// the screen (EngineLoop.Screen).
+// the screen (EngineLoop.LastScreen).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -73,7 +73,7 @@ public class FileJobTests
 
     private static void Click(string text)
     {
-        GUI.Record record = EngineLoop.Screen.First(r => r.text == text);
+        GUI.Record record = EngineLoop.LastScreen.First(r => r.text == text);
         Input.MoveMouse(record.rect.x + record.rect.width / 2, UnityEngine.Screen.height - record.rect.y - record.rect.height / 2);
         Input.PressButton(0);
         EngineLoop.RunFrame();
@@ -92,7 +92,7 @@ public class FileJobTests
             try
             {
                 EngineLoop.RunFrame();
-                Assert.Contains(EngineLoop.Screen, r => r.kind == "Window" && r.text == "Load Data Log");
+                Assert.Contains(EngineLoop.LastScreen, r => r.kind == "Window" && r.text == "Load Data Log");
                 Click("1.2.2026");
                 Click("Load");
             }
