@@ -95,13 +95,16 @@ public class ConnectionJobTests
         }
     }
 
-    // Get and Set ECU RAM do nothing while the ECU is busy answering a live data request (two frames in three):
-    // the user clicks again, a frame later each time.
+    // Get and Set ECU RAM do nothing while the ECU is busy answering a live data request, two frames in three.
+    // The user clicks again: three tries 7 frames apart hit each of the three frames once.
     private static void ClickUntil(PlayerRun player, string item, string printed, int times)
     {
-        for (int i = 0; i < 10 && player.Output.Split(printed).Length <= times; i++)
+        for (int i = 0; i < 3 && player.Output.Split(printed).Length <= times; i++)
         {
-            player.Send("wait 1", "click Communications", "click " + item);
+            for (int click = 0; click < 3; click++)
+            {
+                player.Send("wait 1", "click Communications", "click " + item);
+            }
             player.ShowNow();
         }
         player.WaitFor(printed, times);
