@@ -155,6 +155,18 @@ public sealed class PlayerRun : IDisposable
         return Finish();
     }
 
+    // Runs the commands in a fresh player connected to the ECU with its maps loaded.
+    public static string RunConnected(params string[] commands)
+    {
+        using (PlayerRun player = new PlayerRun())
+        {
+            player.Start();
+            player.Connect();
+            player.Send(commands);
+            return player.Finish();
+        }
+    }
+
     public void Dispose()
     {
         if (process != null && !process.HasExited)

@@ -47,19 +47,13 @@ public class ConnectionJobTests
     [Fact]
     public void LoadEcuBuildsTheMapsAndShowsTheFuelMapIn3D()
     {
-        using (PlayerRun player = new PlayerRun())
-        {
-            player.Start();
-            player.Connect();
-            player.Send("show", "click Map Selection", "show");
-            string output = player.Finish();
-            string screen = PlayerRun.Screen(output, 1);
-            Assert.Contains("TextMesh \"Fuel Map\"", screen);
-            Assert.Contains("TextMesh \"Engine Load (mBar)\"", screen);
-            Assert.Contains(" perspective", screen);
-            Assert.DoesNotContain("Version Mismatch", output);
-            Assert.Contains("Button \"22.Target AFR\"", PlayerRun.Screen(output, 2));
-        }
+        string output = PlayerRun.RunConnected("show", "click Map Selection", "show");
+        string screen = PlayerRun.Screen(output, 1);
+        Assert.Contains("TextMesh \"Fuel Map\"", screen);
+        Assert.Contains("TextMesh \"Engine Load (mBar)\"", screen);
+        Assert.Contains(" perspective", screen);
+        Assert.DoesNotContain("Version Mismatch", output);
+        Assert.Contains("Button \"22.Target AFR\"", PlayerRun.Screen(output, 2));
     }
 
     [Fact]

@@ -85,38 +85,26 @@ public class MapJobTests
     [Fact]
     public void CommandBoxAndTApplyToTheSelection()
     {
-        using (PlayerRun player = new PlayerRun())
-        {
-            player.Start();
-            player.Connect();
-            player.Send("clickat 512 384", "show", "key c", "type +5", "key Return", "show", "key c", "type =12.3", "key Return", "show",
-                "key c", "type /2", "key Return", "show", "key T 15", "show");
-            string output = player.Finish();
-            float first = Values(PlayerRun.Screen(output, 1), "ms").Single();
-            Assert.InRange(Values(PlayerRun.Screen(output, 2), "ms").Single(), first + 4.98f, first + 5.02f);
-            Assert.Equal(new[] { 12.3f }, Values(PlayerRun.Screen(output, 3), "ms"));
-            Assert.Equal(new[] { 6.15f }, Values(PlayerRun.Screen(output, 4), "ms"));
-            Assert.NotEqual(6.15f, Values(PlayerRun.Screen(output, 5), "ms").Single());
-            Assert.Contains("Auto Update EEPROM", output);
-        }
+        string output = PlayerRun.RunConnected("clickat 512 384", "show", "key c", "type +5", "key Return", "show", "key c", "type =12.3", "key Return", "show",
+            "key c", "type /2", "key Return", "show", "key T 15", "show");
+        float first = Values(PlayerRun.Screen(output, 1), "ms").Single();
+        Assert.InRange(Values(PlayerRun.Screen(output, 2), "ms").Single(), first + 4.98f, first + 5.02f);
+        Assert.Equal(new[] { 12.3f }, Values(PlayerRun.Screen(output, 3), "ms"));
+        Assert.Equal(new[] { 6.15f }, Values(PlayerRun.Screen(output, 4), "ms"));
+        Assert.NotEqual(6.15f, Values(PlayerRun.Screen(output, 5), "ms").Single());
+        Assert.Contains("Auto Update EEPROM", output);
     }
 
     [Fact]
     public void AutoSelectFollowsTheOperatingPointAndShiftRightMouseMovesIt()
     {
-        using (PlayerRun player = new PlayerRun())
-        {
-            player.Start();
-            player.Connect();
-            player.Send("show", "click Mode", "click Auto Select", "clickat 900 700", "wait 5", "show",
-                "keydown LeftShift", "mouse 380 470", "down 1", "show", "up 1", "keyup LeftShift");
-            string output = player.Finish();
-            Assert.Empty(Values(PlayerRun.Screen(output, 1), "ms"));
-            string live = Regex.Match(PlayerRun.Screen(output, 2), "Label \"[0-9.]+ms\" (\\d+),").Groups[1].Value;
-            Assert.NotEqual(string.Empty, live);
-            string pointed = Regex.Match(PlayerRun.Screen(output, 3), "Label \"[0-9.]+ms\" (\\d+),").Groups[1].Value;
-            Assert.InRange(int.Parse(pointed), 350, 400);
-        }
+        string output = PlayerRun.RunConnected("show", "click Mode", "click Auto Select", "clickat 900 700", "wait 5", "show",
+            "keydown LeftShift", "mouse 380 470", "down 1", "show", "up 1", "keyup LeftShift");
+        Assert.Empty(Values(PlayerRun.Screen(output, 1), "ms"));
+        string live = Regex.Match(PlayerRun.Screen(output, 2), "Label \"[0-9.]+ms\" (\\d+),").Groups[1].Value;
+        Assert.NotEqual(string.Empty, live);
+        string pointed = Regex.Match(PlayerRun.Screen(output, 3), "Label \"[0-9.]+ms\" (\\d+),").Groups[1].Value;
+        Assert.InRange(int.Parse(pointed), 350, 400);
     }
 
     [Fact]

@@ -6,22 +6,11 @@ using Xunit;
 // Jobs 14 to 18 and 22: the windows that show live data and settings, with the ECU connected.
 public class WindowJobTests
 {
-    private static string Connected(params string[] commands)
-    {
-        using (PlayerRun player = new PlayerRun())
-        {
-            player.Start();
-            player.Connect();
-            player.Send(commands);
-            return player.Finish();
-        }
-    }
-
     // The battery voltage of the stand-in ECU stays near 13.8 V, always outside an alarm range ending at 10 V.
     [Fact]
     public void ADialShowsItsStreamAndAlarmsOutsideItsClampedRange()
     {
-        string output = Connected("click View", "click Add Dial", "click Set Dial", "click Battery Voltage", "wait 2", "click Set Alarm", "show",
+        string output = PlayerRun.RunConnected("click View", "click Add Dial", "click Set Dial", "click Battery Voltage", "wait 2", "click Set Alarm", "show",
             "click 20", "key Backspace", "key Backspace", "type 99", "click Set", "show",
             "click 99", "key Backspace", "key Backspace", "type 10", "click 0", "key Backspace", "type 15", "click Set", "show",
             "click Disabled", "wait 5", "show", "click X", "wait 2", "show");
@@ -44,7 +33,7 @@ public class WindowJobTests
     [Fact]
     public void TheOrthographicViewFollowsTheOperatingPointAndFolds()
     {
-        string output = Connected("click View", "click Orphographic", "wait 3", "show", "click -", "show", "click X", "show");
+        string output = PlayerRun.RunConnected("click View", "click Orphographic", "wait 3", "show", "click -", "show", "click X", "show");
         string view = PlayerRun.Screen(output, 1);
         Assert.Contains("Window \"Orthographic View\"", view);
         Assert.Matches("Texture \"\" \\d+,\\d+,256,256", view);
@@ -56,7 +45,7 @@ public class WindowJobTests
     [Fact]
     public void EcuSettingsSetClampsToTheOptionsRangeAndIgnoresNonNumbers()
     {
-        string output = Connected("click View", "click ECU Settings", "show", "click 128", "key Backspace", "key Backspace", "key Backspace", "type 200", "click Set",
+        string output = PlayerRun.RunConnected("click View", "click ECU Settings", "show", "click 128", "key Backspace", "key Backspace", "key Backspace", "type 200", "click Set",
             "show", "click 10", "type x", "click Set 2", "show");
         string settings = PlayerRun.Screen(output, 1);
         Assert.Contains("Window \"ECU Settings\"", settings);
@@ -70,7 +59,7 @@ public class WindowJobTests
     [Fact]
     public void TheSummaryShowsTheLatestLiveData()
     {
-        string output = Connected("wait 15", "click View", "click ECU Summary", "show", "click X", "show");
+        string output = PlayerRun.RunConnected("wait 15", "click View", "click ECU Summary", "show", "click X", "show");
         string summary = PlayerRun.Screen(output, 1);
         Assert.Contains("Window \"Summary\"", summary);
         float rpm = float.Parse(Regex.Match(summary, "Engine Speed:\\\\t\\\\t([0-9.]+) RPM").Groups[1].Value, CultureInfo.InvariantCulture);
@@ -103,7 +92,7 @@ public class WindowJobTests
     [Fact]
     public void DataLoggingGraphsAChosenStreamAndRemembersIt()
     {
-        string output = Connected("click Data Logging", "wait 2", "show", "click -", "click Manifold Pressure", "wait 20", "show", "key X", "key Q", "show",
+        string output = PlayerRun.RunConnected("click Data Logging", "wait 2", "show", "click -", "click Manifold Pressure", "wait 20", "show", "key X", "key Q", "show",
             "key 1", "click Data Logging", "wait 2", "show", "click Manifold Pressure", "click None", "show");
         Assert.Equal(3, PlayerRun.Texts(PlayerRun.Screen(output, 1), "Button").Count(t => t == "-"));
         string graph = PlayerRun.Screen(output, 2);
