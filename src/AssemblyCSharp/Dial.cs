@@ -137,6 +137,7 @@ public class Dial : DragMenu
             mName = liveDataStream.streamName;
             unit = liveDataStream.streamUnitString;
         }
+        scalar = (mCurrent - mMin) / (mMax - mMin);
 
         GUIStyle textStyle = new GUIStyle();
         Vector2 size = textStyle.CalcSize(new GUIContent(mName));
@@ -350,6 +351,7 @@ public class Dial : DragMenu
                         if (!mAlarmEnabled)
                         {
                             isInAlarm = false;
+                            GUI.contentColor = Color.white;
                         }
                     }
                     if (mAlarmEnabled)

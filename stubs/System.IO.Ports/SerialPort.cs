@@ -21,6 +21,9 @@ namespace System.IO.Ports
         private const string ImageExtension = ".augee";
         private const int BitsPerByte = 10;
 
+        // A port is open to one SerialPort at a time, as on Windows.
+        private static readonly HashSet<string> OpenPorts = new HashSet<string>();
+
         private readonly string portName;
         private readonly double byteTime;
         private readonly Queue<(byte Value, double ReadyAt)> incoming = new Queue<(byte Value, double ReadyAt)>();
@@ -59,6 +62,13 @@ namespace System.IO.Ports
                 throw new IOException("No ECU on port " + portName + " (" + imagePath + " not found).");
             }
             device = SimulatedEcu.Get(imagePath);
+            lock (OpenPorts)
+            {
+                if (!OpenPorts.Add(device.ImagePath))
+                {
+                    throw new UnauthorizedAccessException("Access to the port " + portName + " is denied.");
+                }
+            }
             incoming.Clear();
             IsOpen = true;
         }
@@ -67,6 +77,13 @@ namespace System.IO.Ports
         {
             incoming.Clear();
             device?.DiscardPartialPacket();
+            if (IsOpen)
+            {
+                lock (OpenPorts)
+                {
+                    OpenPorts.Remove(device.ImagePath);
+                }
+            }
             IsOpen = false;
         }
 

@@ -17,14 +17,20 @@ public class ConnectionJobTests
             player.Send("click Communications", "click Select COM Port", "show", "click COM3");
             player.WaitFor("Serial: EEPROM Received");
             player.Send("wait 2", "show", "click Cancel", "show");
+            // Choosing the port again closes the first link before it opens the port anew.
+            player.Send("click Communications", "click Select COM Port", "click COM3");
+            player.WaitFor("Serial: EEPROM Received", 2);
             string output = player.Finish();
+            Assert.Equal(3, output.Split("Serial port \\\\.\\COM3 opened").Length);
+            Assert.DoesNotContain("Failed to open", output);
             Assert.Contains("Button \"COM3\"", PlayerRun.Screen(output, 1));
             Assert.Contains("ECU Data Packet Received. Code Version: 65108", output);
             Assert.Contains("Box \"ECU Connected\"", PlayerRun.Screen(output, 2));
             Assert.Contains("Button \"Load ECU\"", PlayerRun.Screen(output, 2));
             Assert.DoesNotContain("ECU Connected", PlayerRun.Screen(output));
-            string autoSave = Directory.GetFiles(player.PathOf("eeprom/Auto Saves"), "Auto Save *.augee").Single();
-            Assert.Equal(File.ReadAllBytes(PlayerRun.Image).Skip(6), File.ReadAllBytes(autoSave).Skip(6));
+            string[] autoSaves = Directory.GetFiles(player.PathOf("eeprom/Auto Saves"), "Auto Save *.augee");
+            Assert.Equal(2, autoSaves.Length);
+            Assert.All(autoSaves, autoSave => Assert.Equal(File.ReadAllBytes(PlayerRun.Image).Skip(6), File.ReadAllBytes(autoSave).Skip(6)));
             Assert.Contains("COMPORT\tstring\tCOM3", File.ReadAllText(player.PathOf("PlayerPrefs.txt")));
         }
     }

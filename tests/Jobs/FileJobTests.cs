@@ -18,11 +18,14 @@ public class FileJobTests
             player.Send("click File", "click Load", "clickat 900 700", "click Load", "click base.augee", "click Load", "wait 1", "click X",
                 "click File", "click Save", "clickat 900 700");
             player.Send("clickat " + PlayerRun.Centre(player.ShowNow(), "TextField", ""), "type tuned", "click Save", "wait 1", "click Save", "wait 1",
-                "click X", "click View", "click ECU Settings", "show");
+                "click X", "click View", "click ECU Settings", "show", "click X", "click File", "click Save", "clickat 900 700");
+            // A folder that is not there: the save fails and says so.
+            player.Send("clickat " + PlayerRun.Centre(player.ShowNow(), "TextField", ""), "type none/tuned", "click Save", "show");
             string output = player.Finish();
             Assert.Contains("Failed to load file: ", output);
-            Assert.Contains("TextMesh \"Fuel Map\"", PlayerRun.Screen(output));
-            Assert.Equal("120", PlayerRun.Texts(PlayerRun.Screen(output), "Label")[1]);
+            Assert.Contains("Box \"Failed to save file\"", PlayerRun.Screen(output));
+            Assert.Contains("TextMesh \"Fuel Map\"", PlayerRun.Screen(output, 2));
+            Assert.Equal("120", PlayerRun.Texts(PlayerRun.Screen(output, 2), "Label")[1]);
             Assert.Equal(File.ReadAllBytes(player.PathOf("eeprom/base.augee")), File.ReadAllBytes(player.PathOf("eeprom/tuned.augee")));
             Assert.True(File.Exists(player.PathOf("eeprom/tuned(0).augee")));
         }
@@ -40,13 +43,15 @@ public class FileJobTests
             player.Send("clickat " + PlayerRun.Centre(player.ShowNow(), "TextField", ""), "type tuned", "click Save", "wait 1", "click X",
                 "click View", "click ECU Settings", "click 128", "key Backspace", "key Backspace", "key Backspace", "type 130", "click Set", "show", "click X",
                 "click File", "click Load ZenteRa", "clickat 900 700", "click tuned.augml", "click Load", "wait 1", "click X",
-                "click View", "click ECU Settings", "show");
+                "click View", "click ECU Settings", "show", "click X", "click File", "click Save ZenteRa", "clickat 900 700");
+            player.Send("clickat " + PlayerRun.Centre(player.ShowNow(), "TextField", ""), "type none/tuned", "click Save", "show");
             string output = player.Finish();
+            Assert.Contains("Box \"Failed to save file\"", PlayerRun.Screen(output));
             XmlDocument xml = new XmlDocument();
             xml.Load(player.PathOf("eeprom/tuned.augml"));
             Assert.Equal("65108", xml.SelectSingleNode("/ConfigData/codeVersion").InnerText);
             Assert.Equal("130", PlayerRun.Texts(PlayerRun.Screen(output, 2), "Label")[1]);
-            Assert.Equal("128", PlayerRun.Texts(PlayerRun.Screen(output), "Label")[1]);
+            Assert.Equal("128", PlayerRun.Texts(PlayerRun.Screen(output, 3), "Label")[1]);
         }
     }
 
@@ -86,13 +91,21 @@ public class FileJobTests
     {
         string log = InFolder(() =>
         {
-            File.WriteAllText("log/1.2.2026.csv", "Time, Engine Speed, \n0.5,1200,\n");
+            // Without a log folder the browser opens empty; it looks again every 2 s.
+            Directory.Delete("log");
             GameObject browser = new GameObject("Log Browser");
             browser.AddComponent<LogBrowser>();
             try
             {
                 EngineLoop.RunFrame();
                 Assert.Contains(EngineLoop.LastScreen, r => r.kind == "Window" && r.text == "Load Data Log");
+                Assert.Contains(EngineLoop.LastScreen, r => r.text == "Load");
+                Directory.CreateDirectory("log");
+                File.WriteAllText("log/1.2.2026.csv", "Time, Engine Speed, \n0.5,1200,\n");
+                for (int frame = 0; frame < 61; frame++)
+                {
+                    EngineLoop.RunFrame();
+                }
                 Click("1.2.2026");
                 Click("Load");
             }

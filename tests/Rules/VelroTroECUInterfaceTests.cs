@@ -94,6 +94,10 @@ public class VelroTroECUInterfaceTests
             Assert.Contains("COM9", ecu.SerialPortErrorString);
             Assert.False(ecu.SerialPortIsOpen);
             Assert.False(ecu.GetConfigData());
+
+            // With no port at all there is no port to be open.
+            File.Delete("ecu/COM3.augee");
+            Assert.False(new VelroTroECUInterface_001(string.Empty, 19200).SerialPortIsOpen);
         }
     }
 }

@@ -99,6 +99,12 @@ public class VelroTroLiveDataManagerTests
             Assert.False(File.Exists(logFile));
             VelroTroLiveDataManager_001.logData.Clear();
 
+            // Without a log folder nothing can be written, so nothing is queued.
+            Directory.Delete("log");
+            VelroTroLiveDataManager_001.ProcessNewLiveDataPacket(Packet(3000));
+            Assert.Empty(VelroTroLiveDataManager_001.logData);
+            Directory.CreateDirectory("log");
+
             VelroTroLiveDataManager_001.ProcessNewLiveDataPacket(Packet(3000));
             VelroTroLiveDataManager_001.SaveLogData();
             string[] lines = File.ReadAllLines(logFile);

@@ -109,7 +109,17 @@ public class VelroTroECUInterface_001
 
 			if(GetECUData())
 			{
-				break;
+				while(ecuProcessingCommand && !ecuDataPacketReceived && DateTime.Now.Ticks - commandStartTime < 20000000)
+				{
+					ProcessNewSerialData();
+				}
+
+				if(ecuDataPacketReceived || port == ports[ports.Length - 1])
+				{
+					break;
+				}
+
+				CloseSerialPort();
 			}
 		}
 	}
@@ -126,7 +136,7 @@ public class VelroTroECUInterface_001
 	{
 		get
 		{
-			return serialPort.IsOpen;
+			return serialPort != null && serialPort.IsOpen;
 		}
 	}
 
@@ -273,7 +283,7 @@ public class VelroTroECUInterface_001
 	{
 		get
 		{
-			return (ConfigurationDataLayout_001) VelrotroInteropServices.BytesToStruct(eepromCopy, typeof(ConfigurationDataLayout_001));
+			return (ConfigurationDataLayout_001) VelroTroInteropServices.BytesToStruct(eepromCopy, typeof(ConfigurationDataLayout_001));
 		}
 	}
 
@@ -433,6 +443,7 @@ public class VelroTroECUInterface_001
 						Debug.Log("Incorrect EEPROM size");
 						serialPortError = true;
 						serialPort.Close();
+						return;
 					}
 					else
 					{

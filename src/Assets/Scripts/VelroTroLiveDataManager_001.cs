@@ -148,10 +148,9 @@ public static class VelroTroLiveDataManager_001
             try
             {
                 System.IO.File.WriteAllText(logPath, titles + "\n");
+                logStartTicks = DateTime.Now.Ticks;
             }
-            catch (System.Exception) { }
-
-            logStartTicks = DateTime.Now.Ticks;
+            catch (System.Exception e) { UnityEngine.Debug.Log("Error creating log file: " + e.Message); }
         }
 
         //we recieved a packet, save it!
@@ -321,7 +320,7 @@ public static class VelroTroLiveDataManager_001
           
 
 			    case LiveDataTypes.FuelEconomy:
-				    float milliseconds = VelroTroRawValueConverter_001.FuelTimeRawToHuman(liveDataPacket.cylinderRequiredFuel) * ((liveDataPacket.engineSpeed / 60.0f) * 2);
+				    float milliseconds = VelroTroRawValueConverter_001.FuelTimeRawToHuman(liveDataPacket.cylinderRequiredFuel) * ((motorSpeed / 60.0f) * 2);
 				    if (milliseconds > 6000.0f)
 				    {
 					    milliseconds = 6000.0f;
@@ -379,7 +378,8 @@ public static class VelroTroLiveDataManager_001
 
 
         }
-        logData.Add(logStr);
+        if (System.IO.File.Exists(logPath))
+            logData.Add(logStr);
     }
 
     public static void ProcessDynoDataPacket(string json)

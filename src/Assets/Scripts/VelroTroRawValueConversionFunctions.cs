@@ -75,7 +75,7 @@ public static class VelroTroRawValueConverter_001
 
 	public static float IgnitionAdvanceRawToHuman(int rawValue)
 	{
-		if(VelrotroConfigDataHandler.activeConfigData.Equals(null))
+		if(VelrotroConfigDataHandler.activeConfigData.ECUOptions == null)
 		{
 			return rawValue;
 		}

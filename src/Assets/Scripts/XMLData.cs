@@ -79,7 +79,14 @@ public static class XMLHelper
 		xmlDoc.XmlResolver = null;
 		string[] splitFile = filename.Split('.');
 		string path = "XML/" + splitFile[0] + ".xml";
-		xmlDoc.Load(path);
+		try
+		{
+			xmlDoc.Load(path);
+		}
+		catch (Exception)
+		{
+			xmlDoc = null;
+		}
 
 		if (xmlDoc == null)
 		{

@@ -254,6 +254,10 @@ public static class MenuManager
 
                 //COM Port names
                 string[] comPortStrings = SerialPort.GetPortNames();
+                if (buttonID >= comPortStrings.Length)
+                    break;
+                if (VelrotroConfigDataHandler.serialHandler != null)
+                    VelrotroConfigDataHandler.serialHandler.CloseSerialPort();
                 VelrotroConfigDataHandler.serialHandler = new VelroTroECUInterface_001(comPortStrings[buttonID], 19200);
                 PlayerPrefs.SetString("COMPORT", comPortStrings[buttonID]);
 				break;

@@ -202,7 +202,7 @@ public class PlaybackManager : MonoBehaviour
 
                     float lineLength = 0;
 
-                    for (; iCurrPos > 1; iCurrPos--)
+                    for (; iCurrPos > -1; iCurrPos--)
                     {
                         lineLength = (stream.streamItems[streamCount - 1].timeFromStartMs - stream.streamItems[iCurrPos].timeFromStartMs) * x;
                         nLineSegs++;
@@ -210,6 +210,7 @@ public class PlaybackManager : MonoBehaviour
                             break;
 
                     }
+                    iCurrPos = streamCount - nLineSegs;
 
                     line.SetVertexCount(nLineSegs);
                     for (int i = 0; i < nLineSegs; i++)
@@ -241,6 +242,7 @@ public class PlaybackManager : MonoBehaviour
                     {
                         bShowing = !bShowing;
                         nPlayback = i;
+                        dropDownGridInt = -1;
                     }
 
                     GUI.Box(new Rect(102, 80 + i * 40 + 2, 16, 16), string.Empty, mpStyles3[i]);
@@ -258,6 +260,7 @@ public class PlaybackManager : MonoBehaviour
                     {
                         bShowing = !bShowing;
                         nPlayback = i;
+                        dropDownGridInt = -1;
                     }
 
                     GUI.Box(new Rect(102, 80 + i * 40 + 2, 16, 16), string.Empty, mpStyles3[i]);

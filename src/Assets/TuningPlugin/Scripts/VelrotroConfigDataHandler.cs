@@ -45,13 +45,13 @@ public static class VelrotroConfigDataHandler {
 
 		try {
 			XmlSerializer x = new XmlSerializer (typeof(ConfigurationDataLayout_001));
-			FileStream fs = new FileStream (filename, FileMode.Open);
-			XmlReaderSettings settings = new XmlReaderSettings ();
-			settings.DtdProcessing = DtdProcessing.Prohibit;
-			settings.XmlResolver = null;
-			XmlReader reader = XmlReader.Create (fs, settings);
-			activeConfigData = (ConfigurationDataLayout_001)x.Deserialize (reader);
-			fs.Close ();
+			using (FileStream fs = new FileStream (filename, FileMode.Open)) {
+				XmlReaderSettings settings = new XmlReaderSettings ();
+				settings.DtdProcessing = DtdProcessing.Prohibit;
+				settings.XmlResolver = null;
+				XmlReader reader = XmlReader.Create (fs, settings);
+				activeConfigData = (ConfigurationDataLayout_001)x.Deserialize (reader);
+			}
 
 		} catch (Exception e) {
 			Debug.Log ("Failed to load XML: " + e.Message);
@@ -81,6 +81,10 @@ public static class VelrotroConfigDataHandler {
 			return null;
 		}
 
+		if (fileBytes.Length < Marshal.SizeOf(typeof(ConfigurationDataLayout_001))) {
+			return null;
+		}
+
 		activeConfigData = (ConfigurationDataLayout_001) VelroTroInteropServices.BytesToStruct (fileBytes, typeof(ConfigurationDataLayout_001));
 
 		switch (activeConfigData.configDataLayoutVersion) {
@@ -95,28 +99,26 @@ public static class VelrotroConfigDataHandler {
 	}
 
 	public static bool SaveActiveConfigData(string path) {
-        if(activeConfigData.Equals(null) || path == null) {
+        if(activeConfigData.ECUOptions == null || path == null) {
             return false;
         }
         
-		File.WriteAllBytes(path, VelrotroInteropServices.StructToBytes(activeConfigData));
+		File.WriteAllBytes(path, VelroTroInteropServices.StructToBytes(activeConfigData));
         
 		return true;
     }
 
     public static bool SaveActiveConfigDataXML(string path) {
-        if (activeConfigData.Equals(null) || path == null) {
+        if (activeConfigData.ECUOptions == null || path == null) {
             Debug.Log("Failed xml");
             return false;
         }
 
         try {
             XmlSerializer serializer = new XmlSerializer(typeof (ConfigurationDataLayout_001));
-            FileStream stream = new FileStream(path, FileMode.Create);
-
-            serializer.Serialize(stream, activeConfigData);
-            
-            stream.Close();
+            using (FileStream stream = new FileStream(path, FileMode.Create)) {
+                serializer.Serialize(stream, activeConfigData);
+            }
 
             Debug.Log("Save XML complete");
 
@@ -124,6 +126,7 @@ public static class VelrotroConfigDataHandler {
         }
         catch (Exception) {
             Debug.Log("Save XML failed");
+            return false;
         }
         return true;
 

@@ -195,6 +195,7 @@ public class FileBrowser : DragMenu
 		string dir = "./eeprom/";
         int num = 0;
         string unique_filename;
+        bool saved = false;
 		string actual_file_path = dir + filename;
 
         //check the extensions of each file.
@@ -220,7 +221,7 @@ public class FileBrowser : DragMenu
             try
             {
                 Debug.Log("writing file");
-                VelrotroConfigDataHandler.SaveActiveConfigDataXML(unique_filename);
+                saved = VelrotroConfigDataHandler.SaveActiveConfigDataXML(unique_filename);
 
 
             }
@@ -244,10 +245,16 @@ public class FileBrowser : DragMenu
             {
                 
                 Debug.Log("writing file");
-                VelrotroConfigDataHandler.SaveActiveConfigData(unique_filename);
+                saved = VelrotroConfigDataHandler.SaveActiveConfigData(unique_filename);
             }
             catch {
             }
+        }
+
+        if (!saved)
+        {
+            GridFlags.message = true;
+            GridFlags.messageText = "Failed to save file";
         }
 	}
 }

@@ -89,7 +89,8 @@ public class LogBrowser : DragMenu
     public static string[] SearchDirForFiles()
     {
         List<string> files = new List<string>();
-        files.AddRange(Directory.GetFiles("log", "*.csv*"));
+        if (Directory.Exists("log"))
+            files.AddRange(Directory.GetFiles("log", "*.csv*"));
 
         // Strip filenames of directories
         for (int i = 0; i < files.Count; i++)
