@@ -91,7 +91,8 @@ public class MapJobTests
         Assert.InRange(Values(PlayerRun.Screen(output, 2), "ms").Single(), first + 4.98f, first + 5.02f);
         Assert.Equal(new[] { 12.3f }, Values(PlayerRun.Screen(output, 3), "ms"));
         Assert.Equal(new[] { 6.15f }, Values(PlayerRun.Screen(output, 4), "ms"));
-        Assert.NotEqual(6.15f, Values(PlayerRun.Screen(output, 5), "ms").Single());
+        // T moves the point by a fraction of a percent a frame toward the live closed-loop correction.
+        Assert.InRange(Values(PlayerRun.Screen(output, 5), "ms").Single(), 6.05f, 6.15f);
         Assert.Contains("Auto Update EEPROM", output);
     }
 

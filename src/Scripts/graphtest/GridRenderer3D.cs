@@ -240,7 +240,7 @@ public class GridRenderer3D : GridRenderer
 					float diff = clValue - 100.0f;
 					float adjust = (diff/5.0f) * Time.deltaTime;
 					massIncrement = 3; // Multiply
-					massIncrementfloat = 100.0f + adjust;
+					massIncrementfloat = (100.0f + adjust) / 100.0f;
 				}
 			}
 			catch (Exception)
