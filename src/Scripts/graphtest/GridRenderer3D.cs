@@ -521,7 +521,7 @@ public class GridRenderer3D : GridRenderer
 			
 			int overAxisZ = -1;
 			float overAxisZDist = 100000.0f;
-			for (int i=0; i<vx; i++)
+			for (int i=0; i<vy; i++)
 			{
 				Vector3 camSpace = Camera.main.WorldToScreenPoint(gridHandlesZ[i].transform.position);
 				float dist = Vector2.Distance(camSpace, mousePos);
@@ -746,10 +746,10 @@ public class GridRenderer3D : GridRenderer
 		float yScale = maxHeight / (float)(zStepArray[vy-1]-zStepArray[0]);
 		
 		float minGap = MinGapConst;
-		for (int i=1; i<vx; i++)
+		for (int i=1; i<Math.Max(vx, vy); i++)
 		{
-			float x = ((float)(xStepArray[i]-xStepArray[i-1])) * xScale;
-			float y = ((float)(zStepArray[i]-zStepArray[i-1])) * yScale;
+			float x = i<vx ? ((float)(xStepArray[i]-xStepArray[i-1])) * xScale : minGap;
+			float y = i<vy ? ((float)(zStepArray[i]-zStepArray[i-1])) * yScale : minGap;
 			if (x < minGap) minGap = x;
 			if (y < minGap) minGap = y;
 		}
@@ -899,7 +899,7 @@ public class GridRenderer3D : GridRenderer
 			
 			for (int j=0; j<vy; j++)
 			{
-				Vector3 vert = selectionPoints[(j*vy)+i].transform.position;
+				Vector3 vert = selectionPoints[(j*vx)+i].transform.position;
 				vert.y += 0.25f;
 				xLineRenderers[i].SetPosition(j, vert);
 			}
@@ -943,7 +943,7 @@ public class GridRenderer3D : GridRenderer
 			
 			for (int j=0; j<vx; j++)
 			{
-				Vector3 vert = selectionPoints[(i*vy)+j].transform.position;
+				Vector3 vert = selectionPoints[(i*vx)+j].transform.position;
 				vert.y += 0.25f;
 				zLineRenderers[i].SetPosition(j, vert);
 			}

@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The map renderers on grids built here: 3D grids whose x and z step counts differ, axes whose minimum is not 0, 2D selections.
+public class GridRendererTests
+{
+    // nx x steps 1000, 2000, ... on an axis from 1000 to (nx + 1) * 1000, nz z steps 100, 200, ... on an axis from 100 to
+    // (nz + 1) * 100 (nz 0: a 2D grid), every point 50 of 0..100; each raw value reads as itself.
+    private static GridData Grid(int nx, int nz, int points = 0)
+    {
+        ushort[] x = Enumerable.Range(1, nx).Select(i => (ushort)(i * 1000)).ToArray();
+        ushort[] z = nz == 0 ? null : Enumerable.Range(1, nz).Select(i => (ushort)(i * 100)).ToArray();
+        ushort[] heights = Enumerable.Repeat((ushort)50, points > 0 ? points : nx * Math.Max(nz, 1)).ToArray();
+        GridData grid = new GridData(null, heights, null, x, null, z, "Test Map", "X", "Z", 100, 0, 1000, (nx + 1) * 1000, 100, (nz + 1) * 100);
+        grid.dataPointHumanReadableArray = Enumerable.Range(0, 101).Select(i => (float)i).ToArray();
+        grid.xStepArrayHumanReadable = Enumerable.Range(0, (nx + 1) * 1000 + 1).Select(i => (float)i).ToArray();
+        grid.zStepArrayHumanReadable = Enumerable.Range(0, (nz + 1) * 100 + 1).Select(i => (float)i).ToArray();
+        grid.colors = new[] { Color.green, Color.blue };
+        grid.colourScalar = new[] { 0f, 1f };
+        return grid;
+    }
+
+    // Runs the test with a renderer on its own object, in the scene the player builds (what is missing is made here).
+    private static void With<T>(Action<T> test) where T : GridRenderer
+    {
+        if (Camera.main == null)
+        {
+            GameObject camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+        }
+        GameObject scene = GameObject.Find("Grid") ?? new GameObject("Grid");
+        if (scene.transform.FindChild("Data") == null)
+        {
+            new GameObject("Data").transform.parent = scene.transform;
+        }
+        foreach (string label in new[] { "Graph Text", "XLabelText", "ZLabelText", "XLabelText2", "ZLabelText2" })
+        {
+            if (GameObject.Find(label) == null)
+            {
+                new GameObject(label).AddComponent<TextMesh>();
+            }
+        }
+        GameObject owner = new GameObject("Renderer");
+        T renderer = owner.AddComponent<T>();
+        EngineLoop.RunFrame();
+        try
+        {
+            test(renderer);
+        }
+        finally
+        {
+            renderer.ReleaseGridData();
+            UnityEngine.Object.DestroyImmediate(owner);
+            EngineLoop.RunFrame();
+        }
+    }
+
+    private static Vector3 At(GridRenderer renderer, int point)
+    {
+        return renderer.selectionPoints[point].transform.position;
+    }
+
+    private static float[] Positions(GameObject[] owners, Func<Vector3, float> axis, int line)
+    {
+        return owners[line].GetComponent<LineRenderer>().positions.Select(axis).ToArray();
+    }
+
+    [Fact]
+    public void NonSquareGridsLoadWithEachGridLineOnItsOwnColumnOrRow()
+    {
+        foreach (int[] size in new[] { new[] { 4, 3 }, new[] { 3, 4 } })
+        {
+            With<GridRenderer3D>(renderer =>
+            {
+                int nx = size[0], nz = size[1];
+                renderer.LoadGridData(Grid(nx, nz));
+                for (int i = 0; i < nx; i++)
+                {
+                    Assert.All(Positions(renderer.xTextArray, p => p.x, i), x => Assert.Equal(At(renderer, i).x, x));
+                }
+                for (int j = 0; j < nz; j++)
+                {
+                    Assert.All(Positions(renderer.zTextArray, p => p.z, j), z => Assert.Equal(At(renderer, j * nx).z, z));
+                }
+            });
+        }
+    }
+}
