@@ -698,7 +698,7 @@ public class GridRenderer2D : GridRenderer
 
         // work out the correct x val
         float percentage = (dh.transform.position.x - mGridAxisLeft) / (mGridAxisRight - mGridAxisLeft);
-        xStepArray[step] = (int)((mCurrentGrid.maxXStepRaw - mCurrentGrid.minXStepRaw) * percentage);
+        xStepArray[step] = mCurrentGrid.minXStepRaw + (int)((mCurrentGrid.maxXStepRaw - mCurrentGrid.minXStepRaw) * percentage);
         textMesh = (xTextArray[step].GetComponent("TextMesh")) as TextMesh;
         textMesh.text = xStepConvertedArray[xStepArray[step]].ToString("0.#");
 

@@ -1268,12 +1268,12 @@ public class GridRenderer3D : GridRenderer
 		
 		for (int i=0; i<vy; i++)
 		{
-			Drag drag = selectionPoints[step + (vy*i)].GetComponent<Drag>();
+			Drag drag = selectionPoints[step + (vx*i)].GetComponent<Drag>();
 			
 			pos = drag.transform.position;
 			pos.x = dragX.transform.position.x;
 			
-			vertices[step + (vy*i)] = pos;
+			vertices[step + (vx*i)] = pos;
 			drag.transform.position = pos;
 			
 			pos.y += 0.25f;
@@ -1287,7 +1287,7 @@ public class GridRenderer3D : GridRenderer
 		gridMesh.RecalculateNormals();
 		gridMesh.RecalculateBounds();
 		
-		xStepArray[step] = (int)((float)(mCurrentGrid.maxXStepRaw - mCurrentGrid.minXStepRaw) * xT);
+		xStepArray[step] = mCurrentGrid.minXStepRaw + (int)((float)(mCurrentGrid.maxXStepRaw - mCurrentGrid.minXStepRaw) * xT);
 		
 		TextMesh textMesh = xTextArray[step].GetComponent("TextMesh") as TextMesh;
 		textMesh.text = xStepConvertedArray[xStepArray[step]].ToString("0.#");
@@ -1399,7 +1399,7 @@ public class GridRenderer3D : GridRenderer
 		gridMesh.RecalculateNormals();
 		gridMesh.RecalculateBounds();
 		
-		zStepArray[step] = (int)((float)(mCurrentGrid.maxZStepRaw - mCurrentGrid.minZStepRaw) * zT);
+		zStepArray[step] = mCurrentGrid.minZStepRaw + (int)((float)(mCurrentGrid.maxZStepRaw - mCurrentGrid.minZStepRaw) * zT);
 		
 		TextMesh textMesh = zTextArray[step].GetComponent("TextMesh") as TextMesh;
 		textMesh.text = zStepConvertedArray[zStepArray[step]].ToString("0.#");
