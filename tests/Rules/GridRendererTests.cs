@@ -90,6 +90,31 @@ public class GridRendererTests
         }
     }
 
+    [Fact]
+    public void ShiftRightMouseOnANonSquareGridPutsTheMarkerUnderTheMouse()
+    {
+        With<GridRenderer3D>(renderer =>
+        {
+            renderer.LoadGridData(Grid(4, 3));
+            Camera camera = Camera.main;
+            camera.isOrthoGraphic = false;
+            camera.transform.position = new Vector3(0, 120, -100);
+            camera.transform.LookAt(new Vector3(0, 0, 0));
+            // Between the first two columns and the last two rows, away from the points' spheres.
+            Vector3 target = (At(renderer, 4) + At(renderer, 9)) * 0.5f;
+            Vector3 screen = camera.WorldToScreenPoint(target);
+            Input.MoveMouse(screen.x, screen.y);
+            Input.PressKey(KeyCode.LeftShift);
+            Input.PressButton(1);
+            EngineLoop.RunFrame();
+            Input.ReleaseButton(1);
+            Input.ReleaseKey(KeyCode.LeftShift);
+            EngineLoop.RunFrame();
+            Assert.InRange(renderer.lerpPoint.transform.position.x, target.x - 0.5f, target.x + 0.5f);
+            Assert.InRange(renderer.lerpPoint.transform.position.z, target.z - 0.5f, target.z + 0.5f);
+        });
+    }
+
     private static float Label(GameObject[] texts, int step)
     {
         return float.Parse(texts[step].GetComponent<TextMesh>().text, System.Globalization.CultureInfo.InvariantCulture);

@@ -1701,14 +1701,14 @@ public class GridRenderer3D : GridRenderer
 			
 			while (zInterpolant < vy-1)
 			{
-				if (hit.point.z <= vertices[zInterpolant].z)
+				if (hit.point.z <= vertices[zInterpolant*vx].z)
 					break;
 				else if (zInterpolant < vy-1)
 					zInterpolant++;
 			}
 			
 			float xT = (float)(hit.point.x - vertices[xInterpolant-1].x) / (vertices[xInterpolant].x - vertices[xInterpolant-1].x);
-			float zT = (float)(hit.point.z - vertices[xInterpolant + ((zInterpolant-1)*vy)].z) / (vertices[xInterpolant + (zInterpolant*vy)].z - vertices[xInterpolant + ((zInterpolant-1)*vy)].z);
+			float zT = (float)(hit.point.z - vertices[xInterpolant + ((zInterpolant-1)*vx)].z) / (vertices[xInterpolant + (zInterpolant*vx)].z - vertices[xInterpolant + ((zInterpolant-1)*vx)].z);
 			
 			LerpGridHeight(xT, zT, xInterpolant, zInterpolant);
 		}
