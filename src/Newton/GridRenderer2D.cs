@@ -362,6 +362,7 @@ public class GridRenderer2D : GridRenderer
         if (vx != heightValues.Length)
         {
             Debug.Log("The length of x step array does not match the number of points in the height values array.");
+            mCurrentGrid = null;
             return;
         }
 
@@ -514,6 +515,11 @@ public class GridRenderer2D : GridRenderer
 
     override public void ReleaseGridData()
     {
+        if (mCurrentGrid == null)
+        {
+            return;
+        }
+
         if (GridFlags.gridManipMode)
         {
             SetGridManipMode(false);

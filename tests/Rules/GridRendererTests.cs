@@ -150,4 +150,31 @@ public class GridRendererTests
             Assert.InRange(Label(renderer.xTextArray, 1), 2498, 2500);
         });
     }
+
+    private static void LoadsAfterABadGrid(GridRenderer renderer, GridData bad, GridData good)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            renderer.LoadGridData(bad);
+            EngineLoop.RunFrame();
+            renderer.ReleaseGridData();
+            renderer.LoadGridData(good);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(good.dataPointsRaw.Length, renderer.selectionPoints.Length);
+    }
+
+    [Fact]
+    public void AGridWhoseStepAndPointCountsDifferIsNotShownAndTheNextGridLoads()
+    {
+        With<GridRenderer2D>(renderer => LoadsAfterABadGrid(renderer, Grid(4, 0, 5), Grid(4, 0)));
+        With<GridRenderer3D>(renderer => LoadsAfterABadGrid(renderer, Grid(4, 3, 5), Grid(4, 3)));
+    }
 }

@@ -708,6 +708,7 @@ public class GridRenderer3D : GridRenderer
 		if ((vx * vy) != heightValues.Length )
 		{
 			Debug.Log("The length of x and z step arrays does not match the number of points in the height values array.");
+			mCurrentGrid = null;
 			return;
 		}
 		pColours = new Color[vx * vy];
@@ -1011,6 +1012,9 @@ public class GridRenderer3D : GridRenderer
 	
 	public override void ReleaseGridData()
 	{
+		if (mCurrentGrid == null)
+			return;
+		
 		if (GridFlags.gridManipMode)
 		{
 			SetGridManipMode(false);
