@@ -803,7 +803,10 @@ public class GridRenderer2D : GridRenderer
                 i++;
             }
         }
-        selectList.Insert(i, id);
+        if (i == 0 || selectList[i - 1] != id)
+        {
+            selectList.Insert(i, id);
+        }
 
         Drag d = selectionPoints[id].GetComponent<Drag>();
         d.Select(false);

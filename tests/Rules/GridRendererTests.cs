@@ -177,4 +177,41 @@ public class GridRendererTests
         With<GridRenderer2D>(renderer => LoadsAfterABadGrid(renderer, Grid(4, 0, 5), Grid(4, 0)));
         With<GridRenderer3D>(renderer => LoadsAfterABadGrid(renderer, Grid(4, 3, 5), Grid(4, 3)));
     }
+
+    private static void Drag(GridRenderer renderer, int from, int to)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(At(renderer, from));
+        Input.MoveMouse(screen.x, screen.y);
+        Input.PressButton(0);
+        EngineLoop.RunFrame();
+        screen = Camera.main.WorldToScreenPoint(At(renderer, to));
+        Input.MoveMouse(screen.x, screen.y);
+        EngineLoop.RunFrame();
+        Input.ReleaseButton(0);
+        EngineLoop.RunFrame();
+    }
+
+    [Fact]
+    public void ShiftDraggingOverSelected2DPointsRaisesEachPointOncePerStep()
+    {
+        With<GridRenderer2D>(renderer =>
+        {
+            GridData grid = Grid(5, 0);
+            renderer.LoadGridData(grid);
+            Camera camera = Camera.main;
+            camera.isOrthoGraphic = true;
+            camera.orthographicSize = 30;
+            camera.transform.position = new Vector3(0, 0, -10);
+            camera.transform.LookAt(new Vector3(0, 0, 0));
+            Drag(renderer, 1, 2);
+            Input.PressKey(KeyCode.LeftShift);
+            Drag(renderer, 2, 3);
+            Input.ReleaseKey(KeyCode.LeftShift);
+            Input.PressKey(KeyCode.UpArrow);
+            EngineLoop.RunFrame();
+            Input.ReleaseKey(KeyCode.UpArrow);
+            EngineLoop.RunFrame();
+            Assert.Equal(new[] { 50, 51, 51, 51, 50 }, grid.dataPointsRaw);
+        });
+    }
 }
