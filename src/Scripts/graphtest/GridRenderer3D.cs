@@ -400,7 +400,7 @@ public class GridRenderer3D : GridRenderer
 					xLineRenderers[d.x].SetPosition(d.y, trans);
 					zLineRenderers[d.y].SetPosition(d.x, trans);
 
-					float height = ((vertices[(vx-1)*vy].y + vertices[0].y) * 0.5f);
+					float height = ((vertices[(vy-1)*vx].y + vertices[0].y) * 0.5f);
 					TextMesh tm = GameObject.Find("ZLabelText").GetComponent<TextMesh>();
 					Vector3 tpos = tm.transform.position;
 					tpos.y = height;
@@ -418,7 +418,7 @@ public class GridRenderer3D : GridRenderer
 					tpos.y = height;
 					tm.transform.position = tpos;
 					
-					height = ((vertices[(vx-1)*vy].y + vertices[(vx*vy)-1].y) * 0.5f);
+					height = ((vertices[(vy-1)*vx].y + vertices[(vx*vy)-1].y) * 0.5f);
 					tm = GameObject.Find("XLabelText2").GetComponent<TextMesh>();
 					tpos = tm.transform.position;
 					tpos.y = height;
@@ -951,7 +951,7 @@ public class GridRenderer3D : GridRenderer
 		}
 		
 		
-		float height = ((newVertices[(vx-1) * vy].y + newVertices[0].y) * 0.5f);
+		float height = ((newVertices[(vy-1) * vx].y + newVertices[0].y) * 0.5f);
 		textMesh = GameObject.Find("ZLabelText").GetComponent<TextMesh>();
 		textMesh.text = mCurrentGrid.zStepLabel;
 		textMesh.transform.position = new Vector3(-xPosRightOffset - 8, height, 0);
@@ -967,7 +967,7 @@ public class GridRenderer3D : GridRenderer
 		textMesh.text = mCurrentGrid.zStepLabel;
 		textMesh.transform.position = new Vector3(xPosRightOffset + 8, height, 0);
 		
-		height = ((newVertices[(vx-1) * vy].y + newVertices[(vx*vy)-1].y) * 0.5f);
+		height = ((newVertices[(vy-1) * vx].y + newVertices[(vx*vy)-1].y) * 0.5f);
 		textMesh = GameObject.Find("XLabelText2").GetComponent<TextMesh>();
 		textMesh.text = mCurrentGrid.xStepLabel;
 		textMesh.transform.position = new Vector3(0, height, zPosRightOffset + 8);
