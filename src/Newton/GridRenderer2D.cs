@@ -667,7 +667,7 @@ public class GridRenderer2D : GridRenderer
         Vector3 wp;
         if (step == 0)
         {
-            mp = (selectionPoints[vx - 1].transform.position.x + selectionPoints[0].transform.position.x) * 0.5f;
+            mp = (selectionPoints[vx - 1].transform.position.x + p.x) * 0.5f;
             textMesh = GameObject.Find("XLabelText").GetComponent<TextMesh>();
             wp = textMesh.transform.position;
             wp.x = mp;
@@ -680,7 +680,7 @@ public class GridRenderer2D : GridRenderer
         }
         else if (step == vx - 1)
         {
-            mp = (selectionPoints[vx - 1].transform.position.x + selectionPoints[0].transform.position.x) * 0.5f;
+            mp = (p.x + selectionPoints[0].transform.position.x) * 0.5f;
             textMesh = (GameObject.Find("XLabelText").GetComponent(typeof(TextMesh))) as TextMesh;
             wp = textMesh.transform.position;
             wp.x = mp;

@@ -1227,7 +1227,7 @@ public class GridRenderer3D : GridRenderer
 			zPos.x = pos.x - 8.0f;
 			zMesh.transform.position = zPos;
 			
-			float height = ((vertices[vx-1].x + vertices[0].x) * 0.5f);
+			float height = ((vertices[vx-1].x + pos.x) * 0.5f);
 			TextMesh xMesh = GameObject.Find("XLabelText").GetComponent<TextMesh>();
 			Vector3 xPos = xMesh.transform.position;
 			xPos.x = height;
@@ -1250,7 +1250,7 @@ public class GridRenderer3D : GridRenderer
 			zPos.x = pos.x + 8.0f;
 			zMesh.transform.position = zPos;
 			
-			float height = ((vertices[vx-1].x + vertices[0].x) * 0.5f);
+			float height = ((pos.x + vertices[0].x) * 0.5f);
 			TextMesh xMesh = GameObject.Find("XLabelText").GetComponent<TextMesh>();
 			Vector3 xPos = xMesh.transform.position;
 			xPos.x = height;
@@ -1344,7 +1344,7 @@ public class GridRenderer3D : GridRenderer
 			tpos.z = pos.z - 8.0f;
 			tm.transform.position = tpos;
 			
-			float height = ((vertices[vertices.Length-1].z + vertices[0].z) * 0.5f);
+			float height = ((vertices[vertices.Length-1].z + pos.z) * 0.5f);
 			tm = GameObject.Find("ZLabelText").GetComponent<TextMesh>();
 			tpos = tm.transform.position;
 			tpos.z = height;
@@ -1367,7 +1367,7 @@ public class GridRenderer3D : GridRenderer
 			tpos2.z = pos.z + 14.0f;
 			tm2.transform.position = tpos2;
 			
-			float height = ((vertices[vertices.Length-1].z + vertices[0].z) * 0.5f);
+			float height = ((pos.z + vertices[0].z) * 0.5f);
 			tm = GameObject.Find("ZLabelText").GetComponent<TextMesh>();
 			tpos = tm.transform.position;
 			tpos.z = height;
