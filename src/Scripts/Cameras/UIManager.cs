@@ -104,6 +104,7 @@ public static class UIManager
         camRotX = PlayerPrefs.GetFloat("3dxr" + gridID, -0.87266463f);
         camRotY = PlayerPrefs.GetFloat("3dyr" + gridID, 0.0f);
         camDist = PlayerPrefs.GetFloat("3dzoom" + gridID, 200.0f);
+        GridFlags.zoomFactor = (1.0f - camDist / camDistMax);
 
         Camera.main.isOrthoGraphic = false;
         RecalculateCamera();
