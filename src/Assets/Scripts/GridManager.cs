@@ -68,6 +68,7 @@ public static class GridManager {
         mGridList.Remove(mGridList[gridIndex]);
     }
     public static void RemoveAllGrids() {
+        SetGrid(-1);
         mCurrentGrid = null;
         mGridList.Clear();
     }
