@@ -362,6 +362,7 @@ public class GridRenderer2D : GridRenderer
         if (vx != heightValues.Length)
         {
             Debug.Log("The length of x step array does not match the number of points in the height values array.");
+            mCurrentGrid = null;
             return;
         }
 
@@ -514,6 +515,11 @@ public class GridRenderer2D : GridRenderer
 
     override public void ReleaseGridData()
     {
+        if (mCurrentGrid == null)
+        {
+            return;
+        }
+
         if (GridFlags.gridManipMode)
         {
             SetGridManipMode(false);
@@ -661,7 +667,7 @@ public class GridRenderer2D : GridRenderer
         Vector3 wp;
         if (step == 0)
         {
-            mp = (selectionPoints[vx - 1].transform.position.x + selectionPoints[0].transform.position.x) * 0.5f;
+            mp = (selectionPoints[vx - 1].transform.position.x + p.x) * 0.5f;
             textMesh = GameObject.Find("XLabelText").GetComponent<TextMesh>();
             wp = textMesh.transform.position;
             wp.x = mp;
@@ -674,7 +680,7 @@ public class GridRenderer2D : GridRenderer
         }
         else if (step == vx - 1)
         {
-            mp = (selectionPoints[vx - 1].transform.position.x + selectionPoints[0].transform.position.x) * 0.5f;
+            mp = (p.x + selectionPoints[0].transform.position.x) * 0.5f;
             textMesh = (GameObject.Find("XLabelText").GetComponent(typeof(TextMesh))) as TextMesh;
             wp = textMesh.transform.position;
             wp.x = mp;
@@ -698,7 +704,7 @@ public class GridRenderer2D : GridRenderer
 
         // work out the correct x val
         float percentage = (dh.transform.position.x - mGridAxisLeft) / (mGridAxisRight - mGridAxisLeft);
-        xStepArray[step] = (int)((mCurrentGrid.maxXStepRaw - mCurrentGrid.minXStepRaw) * percentage);
+        xStepArray[step] = mCurrentGrid.minXStepRaw + (int)((mCurrentGrid.maxXStepRaw - mCurrentGrid.minXStepRaw) * percentage);
         textMesh = (xTextArray[step].GetComponent("TextMesh")) as TextMesh;
         textMesh.text = xStepConvertedArray[xStepArray[step]].ToString("0.#");
 
@@ -797,7 +803,10 @@ public class GridRenderer2D : GridRenderer
                 i++;
             }
         }
-        selectList.Insert(i, id);
+        if (i == 0 || selectList[i - 1] != id)
+        {
+            selectList.Insert(i, id);
+        }
 
         Drag d = selectionPoints[id].GetComponent<Drag>();
         d.Select(false);

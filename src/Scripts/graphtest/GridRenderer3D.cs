@@ -240,7 +240,7 @@ public class GridRenderer3D : GridRenderer
 					float diff = clValue - 100.0f;
 					float adjust = (diff/5.0f) * Time.deltaTime;
 					massIncrement = 3; // Multiply
-					massIncrementfloat = 100.0f + adjust;
+					massIncrementfloat = (100.0f + adjust) / 100.0f;
 				}
 			}
 			catch (Exception)
@@ -400,7 +400,7 @@ public class GridRenderer3D : GridRenderer
 					xLineRenderers[d.x].SetPosition(d.y, trans);
 					zLineRenderers[d.y].SetPosition(d.x, trans);
 
-					float height = ((vertices[(vx-1)*vy].y + vertices[0].y) * 0.5f);
+					float height = ((vertices[(vy-1)*vx].y + vertices[0].y) * 0.5f);
 					TextMesh tm = GameObject.Find("ZLabelText").GetComponent<TextMesh>();
 					Vector3 tpos = tm.transform.position;
 					tpos.y = height;
@@ -418,7 +418,7 @@ public class GridRenderer3D : GridRenderer
 					tpos.y = height;
 					tm.transform.position = tpos;
 					
-					height = ((vertices[(vx-1)*vy].y + vertices[(vx*vy)-1].y) * 0.5f);
+					height = ((vertices[(vy-1)*vx].y + vertices[(vx*vy)-1].y) * 0.5f);
 					tm = GameObject.Find("XLabelText2").GetComponent<TextMesh>();
 					tpos = tm.transform.position;
 					tpos.y = height;
@@ -521,7 +521,7 @@ public class GridRenderer3D : GridRenderer
 			
 			int overAxisZ = -1;
 			float overAxisZDist = 100000.0f;
-			for (int i=0; i<vx; i++)
+			for (int i=0; i<vy; i++)
 			{
 				Vector3 camSpace = Camera.main.WorldToScreenPoint(gridHandlesZ[i].transform.position);
 				float dist = Vector2.Distance(camSpace, mousePos);
@@ -708,6 +708,7 @@ public class GridRenderer3D : GridRenderer
 		if ((vx * vy) != heightValues.Length )
 		{
 			Debug.Log("The length of x and z step arrays does not match the number of points in the height values array.");
+			mCurrentGrid = null;
 			return;
 		}
 		pColours = new Color[vx * vy];
@@ -746,10 +747,10 @@ public class GridRenderer3D : GridRenderer
 		float yScale = maxHeight / (float)(zStepArray[vy-1]-zStepArray[0]);
 		
 		float minGap = MinGapConst;
-		for (int i=1; i<vx; i++)
+		for (int i=1; i<Math.Max(vx, vy); i++)
 		{
-			float x = ((float)(xStepArray[i]-xStepArray[i-1])) * xScale;
-			float y = ((float)(zStepArray[i]-zStepArray[i-1])) * yScale;
+			float x = i<vx ? ((float)(xStepArray[i]-xStepArray[i-1])) * xScale : minGap;
+			float y = i<vy ? ((float)(zStepArray[i]-zStepArray[i-1])) * yScale : minGap;
 			if (x < minGap) minGap = x;
 			if (y < minGap) minGap = y;
 		}
@@ -899,7 +900,7 @@ public class GridRenderer3D : GridRenderer
 			
 			for (int j=0; j<vy; j++)
 			{
-				Vector3 vert = selectionPoints[(j*vy)+i].transform.position;
+				Vector3 vert = selectionPoints[(j*vx)+i].transform.position;
 				vert.y += 0.25f;
 				xLineRenderers[i].SetPosition(j, vert);
 			}
@@ -943,14 +944,14 @@ public class GridRenderer3D : GridRenderer
 			
 			for (int j=0; j<vx; j++)
 			{
-				Vector3 vert = selectionPoints[(i*vy)+j].transform.position;
+				Vector3 vert = selectionPoints[(i*vx)+j].transform.position;
 				vert.y += 0.25f;
 				zLineRenderers[i].SetPosition(j, vert);
 			}
 		}
 		
 		
-		float height = ((newVertices[(vx-1) * vy].y + newVertices[0].y) * 0.5f);
+		float height = ((newVertices[(vy-1) * vx].y + newVertices[0].y) * 0.5f);
 		textMesh = GameObject.Find("ZLabelText").GetComponent<TextMesh>();
 		textMesh.text = mCurrentGrid.zStepLabel;
 		textMesh.transform.position = new Vector3(-xPosRightOffset - 8, height, 0);
@@ -966,7 +967,7 @@ public class GridRenderer3D : GridRenderer
 		textMesh.text = mCurrentGrid.zStepLabel;
 		textMesh.transform.position = new Vector3(xPosRightOffset + 8, height, 0);
 		
-		height = ((newVertices[(vx-1) * vy].y + newVertices[(vx*vy)-1].y) * 0.5f);
+		height = ((newVertices[(vy-1) * vx].y + newVertices[(vx*vy)-1].y) * 0.5f);
 		textMesh = GameObject.Find("XLabelText2").GetComponent<TextMesh>();
 		textMesh.text = mCurrentGrid.xStepLabel;
 		textMesh.transform.position = new Vector3(0, height, zPosRightOffset + 8);
@@ -1011,6 +1012,9 @@ public class GridRenderer3D : GridRenderer
 	
 	public override void ReleaseGridData()
 	{
+		if (mCurrentGrid == null)
+			return;
+		
 		if (GridFlags.gridManipMode)
 		{
 			SetGridManipMode(false);
@@ -1223,7 +1227,7 @@ public class GridRenderer3D : GridRenderer
 			zPos.x = pos.x - 8.0f;
 			zMesh.transform.position = zPos;
 			
-			float height = ((vertices[vx-1].x + vertices[0].x) * 0.5f);
+			float height = ((vertices[vx-1].x + pos.x) * 0.5f);
 			TextMesh xMesh = GameObject.Find("XLabelText").GetComponent<TextMesh>();
 			Vector3 xPos = xMesh.transform.position;
 			xPos.x = height;
@@ -1246,7 +1250,7 @@ public class GridRenderer3D : GridRenderer
 			zPos.x = pos.x + 8.0f;
 			zMesh.transform.position = zPos;
 			
-			float height = ((vertices[vx-1].x + vertices[0].x) * 0.5f);
+			float height = ((pos.x + vertices[0].x) * 0.5f);
 			TextMesh xMesh = GameObject.Find("XLabelText").GetComponent<TextMesh>();
 			Vector3 xPos = xMesh.transform.position;
 			xPos.x = height;
@@ -1268,12 +1272,12 @@ public class GridRenderer3D : GridRenderer
 		
 		for (int i=0; i<vy; i++)
 		{
-			Drag drag = selectionPoints[step + (vy*i)].GetComponent<Drag>();
+			Drag drag = selectionPoints[step + (vx*i)].GetComponent<Drag>();
 			
 			pos = drag.transform.position;
 			pos.x = dragX.transform.position.x;
 			
-			vertices[step + (vy*i)] = pos;
+			vertices[step + (vx*i)] = pos;
 			drag.transform.position = pos;
 			
 			pos.y += 0.25f;
@@ -1287,7 +1291,7 @@ public class GridRenderer3D : GridRenderer
 		gridMesh.RecalculateNormals();
 		gridMesh.RecalculateBounds();
 		
-		xStepArray[step] = (int)((float)(mCurrentGrid.maxXStepRaw - mCurrentGrid.minXStepRaw) * xT);
+		xStepArray[step] = mCurrentGrid.minXStepRaw + (int)((float)(mCurrentGrid.maxXStepRaw - mCurrentGrid.minXStepRaw) * xT);
 		
 		TextMesh textMesh = xTextArray[step].GetComponent("TextMesh") as TextMesh;
 		textMesh.text = xStepConvertedArray[xStepArray[step]].ToString("0.#");
@@ -1340,7 +1344,7 @@ public class GridRenderer3D : GridRenderer
 			tpos.z = pos.z - 8.0f;
 			tm.transform.position = tpos;
 			
-			float height = ((vertices[vertices.Length-1].z + vertices[0].z) * 0.5f);
+			float height = ((vertices[vertices.Length-1].z + pos.z) * 0.5f);
 			tm = GameObject.Find("ZLabelText").GetComponent<TextMesh>();
 			tpos = tm.transform.position;
 			tpos.z = height;
@@ -1363,7 +1367,7 @@ public class GridRenderer3D : GridRenderer
 			tpos2.z = pos.z + 14.0f;
 			tm2.transform.position = tpos2;
 			
-			float height = ((vertices[vertices.Length-1].z + vertices[0].z) * 0.5f);
+			float height = ((pos.z + vertices[0].z) * 0.5f);
 			tm = GameObject.Find("ZLabelText").GetComponent<TextMesh>();
 			tpos = tm.transform.position;
 			tpos.z = height;
@@ -1399,7 +1403,7 @@ public class GridRenderer3D : GridRenderer
 		gridMesh.RecalculateNormals();
 		gridMesh.RecalculateBounds();
 		
-		zStepArray[step] = (int)((float)(mCurrentGrid.maxZStepRaw - mCurrentGrid.minZStepRaw) * zT);
+		zStepArray[step] = mCurrentGrid.minZStepRaw + (int)((float)(mCurrentGrid.maxZStepRaw - mCurrentGrid.minZStepRaw) * zT);
 		
 		TextMesh textMesh = zTextArray[step].GetComponent("TextMesh") as TextMesh;
 		textMesh.text = zStepConvertedArray[zStepArray[step]].ToString("0.#");
@@ -1701,14 +1705,14 @@ public class GridRenderer3D : GridRenderer
 			
 			while (zInterpolant < vy-1)
 			{
-				if (hit.point.z <= vertices[zInterpolant].z)
+				if (hit.point.z <= vertices[zInterpolant*vx].z)
 					break;
 				else if (zInterpolant < vy-1)
 					zInterpolant++;
 			}
 			
 			float xT = (float)(hit.point.x - vertices[xInterpolant-1].x) / (vertices[xInterpolant].x - vertices[xInterpolant-1].x);
-			float zT = (float)(hit.point.z - vertices[xInterpolant + ((zInterpolant-1)*vy)].z) / (vertices[xInterpolant + (zInterpolant*vy)].z - vertices[xInterpolant + ((zInterpolant-1)*vy)].z);
+			float zT = (float)(hit.point.z - vertices[xInterpolant + ((zInterpolant-1)*vx)].z) / (vertices[xInterpolant + (zInterpolant*vx)].z - vertices[xInterpolant + ((zInterpolant-1)*vx)].z);
 			
 			LerpGridHeight(xT, zT, xInterpolant, zInterpolant);
 		}
