@@ -8,9 +8,11 @@ public class PlaybackManagerTests
     public void AStreamThatFitsTheTimeWindowIsDrawnFromItsFirstToItsLatestItem()
     {
         GameObject[] before = EngineLoop.Objects.ToArray();
-        GameObject camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>().isOrthoGraphic = true;
+        if (Camera.main == null)
+        {
+            new GameObject("Main Camera").AddComponent<Camera>().gameObject.tag = "MainCamera";
+        }
+        UIManager.LoadPlaybackCamera();
         GameObject grid = new GameObject("Data Logging");
         VelroTroLiveDataStream_001 stream = new VelroTroLiveDataStream_001("Test", "", LiveDataTypes.ManifoldPressure, 0, 100);
         for (int i = 0; i < 3; i++)
