@@ -120,35 +120,33 @@ public class GridRendererTests
         return float.Parse(texts[step].GetComponent<TextMesh>().text, System.Globalization.CultureInfo.InvariantCulture);
     }
 
+    // Loads the grid in grid manipulation mode and drags x handle 1 halfway to step 2; returns where it went.
+    private static float DragXHandleHalfway(GridRenderer renderer, GridData grid)
+    {
+        renderer.LoadGridData(grid);
+        renderer.SetGridManipMode(true);
+        Vector3 handle = renderer.gridHandlesX[1].transform.position;
+        handle.x = (At(renderer, 1).x + At(renderer, 2).x) * 0.5f;
+        renderer.gridHandlesX[1].transform.position = handle;
+        renderer.HandleDragX(1);
+        Assert.InRange(Label(renderer.xTextArray, 1), 2498, 2500);
+        return handle.x;
+    }
+
     [Fact]
     public void DraggingAnAxisHandleHalfwayToTheNextStepMovesItsColumnOrRowAndStoresTheStepFromTheAxisMinimum()
     {
         With<GridRenderer3D>(renderer =>
         {
-            renderer.LoadGridData(Grid(4, 3));
-            renderer.SetGridManipMode(true);
-            Vector3 handle = renderer.gridHandlesX[1].transform.position;
-            handle.x = (At(renderer, 1).x + At(renderer, 2).x) * 0.5f;
-            renderer.gridHandlesX[1].transform.position = handle;
-            renderer.HandleDragX(1);
-            Assert.All(new[] { 1, 5, 9 }, i => Assert.Equal(handle.x, At(renderer, i).x));
-            Assert.InRange(Label(renderer.xTextArray, 1), 2498, 2500);
-            handle = renderer.gridHandlesZ[1].transform.position;
+            float x = DragXHandleHalfway(renderer, Grid(4, 3));
+            Assert.All(new[] { 1, 5, 9 }, i => Assert.Equal(x, At(renderer, i).x));
+            Vector3 handle = renderer.gridHandlesZ[1].transform.position;
             handle.z = (At(renderer, 4).z + At(renderer, 8).z) * 0.5f;
             renderer.gridHandlesZ[1].transform.position = handle;
             renderer.HandleDragZ(1);
             Assert.InRange(Label(renderer.zTextArray, 1), 249, 250);
         });
-        With<GridRenderer2D>(renderer =>
-        {
-            renderer.LoadGridData(Grid(5, 0));
-            renderer.SetGridManipMode(true);
-            Vector3 handle = renderer.gridHandlesX[1].transform.position;
-            handle.x = (At(renderer, 1).x + At(renderer, 2).x) * 0.5f;
-            renderer.gridHandlesX[1].transform.position = handle;
-            renderer.HandleDragX(1);
-            Assert.InRange(Label(renderer.xTextArray, 1), 2498, 2500);
-        });
+        With<GridRenderer2D>(renderer => DragXHandleHalfway(renderer, Grid(5, 0)));
     }
 
     private static void LoadsAfterABadGrid(GridRenderer renderer, GridData bad, GridData good)
