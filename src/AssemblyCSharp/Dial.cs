@@ -73,7 +73,7 @@ public class Dial : DragMenu
     }
     public void SetAlarmEnabled(bool isEnabled) { mAlarmEnabled = isEnabled; }
     public void SetName(string name) { mName = name; }
-    public void SetUnit(string unit1) { unit = unit1; }
+    public void SetUnit(string value) { unit = value; }
 
     public float GetCurrentScalar()
     {

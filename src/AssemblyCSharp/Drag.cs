@@ -16,12 +16,12 @@ public class Drag : MonoBehaviour {
         originalColor = normalColor = renderer.material.color;
 	}
 
-    public void setTextMesh(TextMesh a, string anchor)
+    public void setTextMesh(TextMesh mesh, string anchor)
     {
         bool found = false;
         for (int i = 0; !found && i < textMesh.Count; i++)
         {
-            if (textMesh[i] == a)
+            if (textMesh[i] == mesh)
             {
                 found = true;
             }
@@ -29,7 +29,7 @@ public class Drag : MonoBehaviour {
 
         if (!found)
         {
-            this.textMesh.Add(a);
+            this.textMesh.Add(mesh);
             this.anchorStrings.Add(anchor);
         }
     }

@@ -3,9 +3,9 @@ using UnityEngine;
 public class DragAxisX : DragAxis {
 
 	void OnMouseDrag () {
-        Vector3 mCamera = Camera.main.WorldToScreenPoint(transform.position);
-        Vector3 offsetGUI = transform.position - Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, mCamera.z));
-        transform.position = transform.position - new Vector3(offsetGUI.x, 0, 0);
+        Vector3 screenPoint = Camera.main.WorldToScreenPoint(transform.position);
+        Vector3 offset = transform.position - Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
+        transform.position = transform.position - new Vector3(offset.x, 0, 0);
 
         GridManager.HandleDragX(step);
     }

@@ -4,9 +4,9 @@ public class DragAxisZ : DragAxis {
 
 	void OnMouseDrag()
     {
-        Vector3 mCamera = Camera.main.WorldToScreenPoint(transform.position);
-        Vector3 offsetGUI = transform.position - Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, mCamera.z));
-        transform.position = transform.position - new Vector3(0, 0, offsetGUI.z);
+        Vector3 screenPoint = Camera.main.WorldToScreenPoint(transform.position);
+        Vector3 offset = transform.position - Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
+        transform.position = transform.position - new Vector3(0, 0, offset.z);
 
         GridManager.HandleDragZ(step);
     }

@@ -396,7 +396,6 @@ public class GridRenderer2D : GridRenderer
 
         // calc the points and put out the labels for x
 
-        string xText;
         Vector3[] pts = new Vector3[vx];
         pColours = new Color[vx];
         for (int i = 0; i < vx; ++i)
@@ -466,8 +465,7 @@ public class GridRenderer2D : GridRenderer
         {
             xTextArray[i] = new GameObject();
             textMesh = xTextArray[i].AddComponent(typeof(TextMesh)) as TextMesh;
-            xText = xStepConvertedArray[xStepArray[i]].ToString();
-            textMesh.text = xText;
+            textMesh.text = xStepConvertedArray[xStepArray[i]].ToString();
             textMesh.transform.position = new Vector3(pts[i].x, -11, 0);
             textMesh.transform.LookAt(new Vector3(pts[i].x, -11, 1));
             textMesh.renderer.materials = templateText.renderer.materials;
@@ -771,12 +769,12 @@ public class GridRenderer2D : GridRenderer
 
     private void DeselectPoint(int id)
     {
-        bool inserted = false;
-        for (int i = 0; i < selectList.Count && !inserted; ++i)
+        bool removed = false;
+        for (int i = 0; i < selectList.Count && !removed; ++i)
         {
             if (selectList[i] == id)
             {
-                inserted = true;
+                removed = true;
                 selectList.RemoveAt(i);
             }
         }
@@ -864,7 +862,7 @@ public class GridRenderer2D : GridRenderer
 
         i--;
 
-        float percent = (float)(x - xStepArray[i - 1]) / (xStepArray[i] - xStepArray[i - 1]);
+        float percent = (x - xStepArray[i - 1]) / (xStepArray[i] - xStepArray[i - 1]);
         LerpGridHeight(percent, i);
         return true;
     }

@@ -25,7 +25,7 @@ public class GridRenderer3D : GridRenderer
 	private bool selectCommandText = true;
 	private string commandString = "Enter Command";
 
-	private int oldQuad = -1;
+	private int lastOver = -1;
 	
 	protected float mGridAxisTop;
 	protected float mGridAxisBottom;
@@ -148,51 +148,46 @@ public class GridRenderer3D : GridRenderer
 					case '+':
 					{
 						Debug.Log ("Command String +");
-						string numString = commandString.Substring(1);
-						float idParsed = float.Parse(numString);
-						Debug.Log ("Command number: " + idParsed);
+						float commandNumber = float.Parse(commandString.Substring(1));
+						Debug.Log ("Command number: " + commandNumber);
 						massIncrement = 1;
-						massIncrementfloat = mCurrentGrid.GetRawValueFromHumanReadable(idParsed);
+						massIncrementfloat = mCurrentGrid.GetRawValueFromHumanReadable(commandNumber);
 					}
 					break;
 					case '-':
 					{
 						Debug.Log ("Command String -");
-						string numString = commandString.Substring(1);
-						float idParsed = float.Parse(numString);
-						Debug.Log ("Command number: " + idParsed);
+						float commandNumber = float.Parse(commandString.Substring(1));
+						Debug.Log ("Command number: " + commandNumber);
 						massIncrement = 2;
-						massIncrementfloat = mCurrentGrid.GetRawValueFromHumanReadable(idParsed);
+						massIncrementfloat = mCurrentGrid.GetRawValueFromHumanReadable(commandNumber);
 					}
 					break;
 					case '*':
 					{
 						Debug.Log ("Command String *");
-						string numString = commandString.Substring(1);
-						float idParsed = float.Parse(numString);
-						Debug.Log ("Command number: " + idParsed);
+						float commandNumber = float.Parse(commandString.Substring(1));
+						Debug.Log ("Command number: " + commandNumber);
 						massIncrement = 3;
-						massIncrementfloat = idParsed;
+						massIncrementfloat = commandNumber;
 					}
 					break;
 					case '/':
 					{
 						Debug.Log ("Command String /");
-						string numString = commandString.Substring(1);
-						float idParsed = float.Parse(numString);
-						Debug.Log ("Command number: " + idParsed);
+						float commandNumber = float.Parse(commandString.Substring(1));
+						Debug.Log ("Command number: " + commandNumber);
 						massIncrement = 5;
-						massIncrementfloat = idParsed;
+						massIncrementfloat = commandNumber;
 					}
 					break;
 					case '=':
 					{
 						Debug.Log ("Command String =");
-						string numString = commandString.Substring(1);
-						float idParsed = float.Parse(numString);
-						Debug.Log ("Command number: " + idParsed);
+						float commandNumber = float.Parse(commandString.Substring(1));
+						Debug.Log ("Command number: " + commandNumber);
 						massIncrement = 4;
-						massIncrementfloat = mCurrentGrid.GetRawValueFromHumanReadable(idParsed);
+						massIncrementfloat = mCurrentGrid.GetRawValueFromHumanReadable(commandNumber);
 					}
 					break;
 					case 'l':
@@ -316,8 +311,7 @@ public class GridRenderer3D : GridRenderer
 							// Smooth the x steps
 							case 6:
 							{
-								int raw = mCurrentGrid.xStepArrayRaw.Length;
-								float dy = (float)selectList[i] / (float)raw;
+								float dy = (float)selectList[i] / (float)mCurrentGrid.xStepArrayRaw.Length;
 								int ny = (int)dy;
 								if (selectList[i]!=0 && dy!=ny)
 								{
@@ -341,11 +335,11 @@ public class GridRenderer3D : GridRenderer
 								{
 									int prevDelta = heightValues[selectList[i]-mCurrentGrid.xStepArrayRaw.Length] - heightValues[selectList[i]-2*mCurrentGrid.xStepArrayRaw.Length];
 									
-									int xS = selectList[i] / mCurrentGrid.xStepArrayRaw.Length;
-									int xP = xS - 1;
-									int xPP = xS - 2;
-									float fDelta = (float)prevDelta / (float)(mCurrentGrid.zStepArrayRaw[xP] - mCurrentGrid.zStepArrayRaw[xPP]);
-									int zDelta = mCurrentGrid.zStepArrayRaw[xS] - mCurrentGrid.zStepArrayRaw[xP];
+									int zS = selectList[i] / mCurrentGrid.xStepArrayRaw.Length;
+									int zP = zS - 1;
+									int zPP = zS - 2;
+									float fDelta = (float)prevDelta / (float)(mCurrentGrid.zStepArrayRaw[zP] - mCurrentGrid.zStepArrayRaw[zPP]);
+									int zDelta = mCurrentGrid.zStepArrayRaw[zS] - mCurrentGrid.zStepArrayRaw[zP];
 									int deltaEff = (int)(fDelta * zDelta);
 									
 									heightValues[selectList[i]] = heightValues[selectList[i]-mCurrentGrid.xStepArrayRaw.Length] + deltaEff;
@@ -478,19 +472,17 @@ public class GridRenderer3D : GridRenderer
 		else
 		{
 			
-			int newQuad = RayCastNearestPoint();
+			int newOver = RayCastNearestPoint();
 			
-			if (oldQuad > -1)
+			if (lastOver > -1)
 			{
-				int[] array = new int[1] {oldQuad};
-				SelectArray(array, "clear");
+				SelectArray(new int[1] {lastOver}, "clear");
 			}
 			
-			if (newQuad > -1)
+			if (newOver > -1)
 			{
-				int[] array = new int[1] {newQuad};
-				SelectArray(array, "over");
-				oldQuad = newQuad;
+				SelectArray(new int[1] {newOver}, "over");
+				lastOver = newOver;
 			}
 		}
 		
@@ -591,7 +583,7 @@ public class GridRenderer3D : GridRenderer
 			
 			ApplySelection(SortHoverArea());
 			
-			oldQuad = -1;
+			lastOver = -1;
 		}
 	}
 	
@@ -684,7 +676,7 @@ public class GridRenderer3D : GridRenderer
 			DestroyImmediate(gridMesh);
 		}
 		
-		Material mat = (Material)Resources.Load("mat", typeof(Material)) as Material;
+		Material mat = (Material)Resources.Load("mat", typeof(Material));
 		
 		Transform t = GameObject.Find("Grid").transform.FindChild("Data");
 		
@@ -716,7 +708,7 @@ public class GridRenderer3D : GridRenderer
 		hiVert = 0;
 		loVert = 0;
 		
-		oldQuad = -1;
+		lastOver = -1;
 		
 		downCounter = 0.0f;
 		
@@ -834,15 +826,15 @@ public class GridRenderer3D : GridRenderer
 			}
 		}
 		
-		float zCentre = (float)(zStepArray[zStepArray.Length-1]-zStepArray[0]);
-		float zFactor = maxHeight / zCentre;
+		float zValDist = (float)(zStepArray[zStepArray.Length-1]-zStepArray[0]);
+		float zFactor = maxHeight / zValDist;
 		float minZDiff = (float)(mCurrentGrid.minZStepRaw-zStepArray[0]);
 		float maxZDiff = (float)(mCurrentGrid.maxZStepRaw-zStepArray[zStepArray.Length-1]);
 		mGridAxisBottom = -(maxHeight * 0.5f) + (minZDiff * zFactor);
 		mGridAxisTop = (maxHeight * 0.5f) + (maxZDiff * zFactor);
 		
-		float xCentre = (float)(xStepArray[xStepArray.Length-1]-xStepArray[0]);
-		float xFactor = maxWidth / xCentre;
+		float xValDist = (float)(xStepArray[xStepArray.Length-1]-xStepArray[0]);
+		float xFactor = maxWidth / xValDist;
 		float minXDiff = (float)(mCurrentGrid.minXStepRaw-xStepArray[0]);
 		float maxXDiff = (float)(mCurrentGrid.maxXStepRaw-xStepArray[xStepArray.Length-1]);
 		mGridAxisLeft = -(maxWidth * 0.5f) + (minXDiff * xFactor);
@@ -1080,10 +1072,9 @@ public class GridRenderer3D : GridRenderer
 			
 		if (GridFlags.gridManipMode)
 		{
-			if (oldQuad > -1)
+			if (lastOver > -1)
 			{
-				int[] array = new int[1] {oldQuad};
-				SelectArray(array, "clear");
+				SelectArray(new int[1] {lastOver}, "clear");
 			}
 			
 			Vector3[] vertices = gridMesh.vertices;
@@ -1227,20 +1218,20 @@ public class GridRenderer3D : GridRenderer
 			zPos.x = pos.x - 8.0f;
 			zMesh.transform.position = zPos;
 			
-			float height = ((vertices[vx-1].x + pos.x) * 0.5f);
+			float midX = ((vertices[vx-1].x + pos.x) * 0.5f);
 			TextMesh xMesh = GameObject.Find("XLabelText").GetComponent<TextMesh>();
 			Vector3 xPos = xMesh.transform.position;
-			xPos.x = height;
+			xPos.x = midX;
 			xMesh.transform.position = xPos;
 			
 			TextMesh x2Mesh = GameObject.Find("XLabelText2").GetComponent<TextMesh>();
 			Vector3 xPos2 = x2Mesh.transform.position;
-			xPos2.x = height;
+			xPos2.x = midX;
 			x2Mesh.transform.position = xPos2;
 			
 			TextMesh gMesh = GameObject.Find("Graph Text").GetComponent<TextMesh>();
 			Vector3 gPos = gMesh.transform.position;
-			gPos.x = height;
+			gPos.x = midX;
 			gMesh.transform.position = gPos;
 		}
 		else if (step == vx-1)
@@ -1250,25 +1241,24 @@ public class GridRenderer3D : GridRenderer
 			zPos.x = pos.x + 8.0f;
 			zMesh.transform.position = zPos;
 			
-			float height = ((pos.x + vertices[0].x) * 0.5f);
+			float midX = ((pos.x + vertices[0].x) * 0.5f);
 			TextMesh xMesh = GameObject.Find("XLabelText").GetComponent<TextMesh>();
 			Vector3 xPos = xMesh.transform.position;
-			xPos.x = height;
+			xPos.x = midX;
 			xMesh.transform.position = xPos;
 			
 			TextMesh x2Mesh = GameObject.Find("XLabelText2").GetComponent<TextMesh>();
 			Vector3 xPos2 = x2Mesh.transform.position;
-			xPos2.x = height;
+			xPos2.x = midX;
 			x2Mesh.transform.position = xPos2;
 			
 			TextMesh gMesh = GameObject.Find("Graph Text").GetComponent<TextMesh>();
 			Vector3 gPos = gMesh.transform.position;
-			gPos.x = height;
+			gPos.x = midX;
 			gMesh.transform.position = gPos;
 		}
 		
-		Vector3 p = dragX.transform.position;
-		float xT = (p.x - mGridAxisLeft) / (mGridAxisRight - mGridAxisLeft);
+		float xT = (dragX.transform.position.x - mGridAxisLeft) / (mGridAxisRight - mGridAxisLeft);
 		
 		for (int i=0; i<vy; i++)
 		{
@@ -1344,15 +1334,15 @@ public class GridRenderer3D : GridRenderer
 			tpos.z = pos.z - 8.0f;
 			tm.transform.position = tpos;
 			
-			float height = ((vertices[vertices.Length-1].z + pos.z) * 0.5f);
+			float midZ = ((vertices[vertices.Length-1].z + pos.z) * 0.5f);
 			tm = GameObject.Find("ZLabelText").GetComponent<TextMesh>();
 			tpos = tm.transform.position;
-			tpos.z = height;
+			tpos.z = midZ;
 			tm.transform.position = tpos;
 			
 			TextMesh tm3 = GameObject.Find("ZLabelText2").GetComponent<TextMesh>();
 			Vector3 tpos3 = tm3.transform.position;
-			tpos3.z = height;
+			tpos3.z = midZ;
 			tm3.transform.position = tpos3;
 		}
 		else if (step == vy-1)
@@ -1367,20 +1357,19 @@ public class GridRenderer3D : GridRenderer
 			tpos2.z = pos.z + 14.0f;
 			tm2.transform.position = tpos2;
 			
-			float height = ((pos.z + vertices[0].z) * 0.5f);
+			float midZ = ((pos.z + vertices[0].z) * 0.5f);
 			tm = GameObject.Find("ZLabelText").GetComponent<TextMesh>();
 			tpos = tm.transform.position;
-			tpos.z = height;
+			tpos.z = midZ;
 			tm.transform.position = tpos;
 			
 			TextMesh tm3 = GameObject.Find("ZLabelText2").GetComponent<TextMesh>();
 			Vector3 tpos3 = tm3.transform.position;
-			tpos3.z = height;
+			tpos3.z = midZ;
 			tm3.transform.position = tpos3;
 		}
 		
-		Vector3 p = dragZ.transform.position;
-		float zT = (p.z - mGridAxisBottom) / (mGridAxisTop - mGridAxisBottom);
+		float zT = (dragZ.transform.position.z - mGridAxisBottom) / (mGridAxisTop - mGridAxisBottom);
 		
 		for (int i=0; i<vx; i++)
 		{
@@ -1642,8 +1631,8 @@ public class GridRenderer3D : GridRenderer
 				zInterpolant++;
 		}
 		
-		float xT = (float)(x - xStepArray[xInterpolant-1]) / (xStepArray[xInterpolant] - xStepArray[xInterpolant-1]);
-		float zT = (float)(z - zStepArray[zInterpolant-1]) / ( zStepArray[zInterpolant] - zStepArray[zInterpolant-1]);
+		float xT = (x - xStepArray[xInterpolant-1]) / (xStepArray[xInterpolant] - xStepArray[xInterpolant-1]);
+		float zT = (z - zStepArray[zInterpolant-1]) / ( zStepArray[zInterpolant] - zStepArray[zInterpolant-1]);
 		
 		LerpGridHeight(xT, zT, xInterpolant, zInterpolant);
 
@@ -1664,10 +1653,10 @@ public class GridRenderer3D : GridRenderer
 			lerpPoint.transform.localScale -= new Vector3(0.5f, 15, 0.5f);
 		}
 		
-		float real_xT = vertices[centeringPoint-1].x + (xT * (vertices[centeringPoint].x - vertices[centeringPoint-1].x));
-		float real_zT = vertices[centeringPoint-vx-1].z + (zT * (vertices[centeringPoint].z - vertices[centeringPoint-vx-1].z));
+		float lerpX = vertices[centeringPoint-1].x + (xT * (vertices[centeringPoint].x - vertices[centeringPoint-1].x));
+		float lerpZ = vertices[centeringPoint-vx-1].z + (zT * (vertices[centeringPoint].z - vertices[centeringPoint-vx-1].z));
 		
-		lerpPoint.transform.position = new Vector3(real_xT, 0, real_zT);
+		lerpPoint.transform.position = new Vector3(lerpX, 0, lerpZ);
 		
 		if (GridFlags.autoSelectMode)
 		{
@@ -1711,8 +1700,8 @@ public class GridRenderer3D : GridRenderer
 					zInterpolant++;
 			}
 			
-			float xT = (float)(hit.point.x - vertices[xInterpolant-1].x) / (vertices[xInterpolant].x - vertices[xInterpolant-1].x);
-			float zT = (float)(hit.point.z - vertices[xInterpolant + ((zInterpolant-1)*vx)].z) / (vertices[xInterpolant + (zInterpolant*vx)].z - vertices[xInterpolant + ((zInterpolant-1)*vx)].z);
+			float xT = (hit.point.x - vertices[xInterpolant-1].x) / (vertices[xInterpolant].x - vertices[xInterpolant-1].x);
+			float zT = (hit.point.z - vertices[xInterpolant + ((zInterpolant-1)*vx)].z) / (vertices[xInterpolant + (zInterpolant*vx)].z - vertices[xInterpolant + ((zInterpolant-1)*vx)].z);
 			
 			LerpGridHeight(xT, zT, xInterpolant, zInterpolant);
 		}
