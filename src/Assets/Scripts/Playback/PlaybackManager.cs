@@ -27,7 +27,7 @@ public class PlaybackManager : MonoBehaviour
     protected static GUIStyle[] mpStyles2;
     protected static GUIStyle[] mpStyles3;
 
-    protected static Color[] pTempColor = { Color.red, Color.green, Color.cyan, Color.white };
+    protected static Color[] pChannelColors = { Color.red, Color.green, Color.cyan, Color.white };
 
     void Awake()
     {
@@ -41,18 +41,17 @@ public class PlaybackManager : MonoBehaviour
         for (int i = 0; i < mpStyles.Length; i++)
         {
             mpStyles[i] = new GUIStyle();
-            mpStyles[i].normal.textColor = pTempColor[i];
+            mpStyles[i].normal.textColor = pChannelColors[i];
             mpStyles[i].fontSize = 20;
             mpStyles[i].alignment = TextAnchor.MiddleRight;
 
             mpStyles2[i] = new GUIStyle();
-            mpStyles2[i].normal.textColor = pTempColor[i];
+            mpStyles2[i].normal.textColor = pChannelColors[i];
             mpStyles2[i].fontSize = 20;
             mpStyles2[i].alignment = TextAnchor.MiddleLeft;
 
             Texture2D texture = new Texture2D(1, 1);
-            Color color = pTempColor[i];
-            texture.SetPixel(0, 0, color);
+            texture.SetPixel(0, 0, pChannelColors[i]);
             texture.Apply();
 
             mpStyles3[i] = new GUIStyle();
@@ -188,14 +187,14 @@ public class PlaybackManager : MonoBehaviour
                 if (stream.streamItems.Count > 1)
                 {
                     float dxPos;
-                    float boundsCircleTime = stream.streamItems[streamCount - 1].timeFromStartMs - stream.streamItems[0].timeFromStartMs;
+                    float visibleTimeSpan = stream.streamItems[streamCount - 1].timeFromStartMs - stream.streamItems[0].timeFromStartMs;
 
-                    if (boundsCircleTime > mfTimeWidth)
+                    if (visibleTimeSpan > mfTimeWidth)
                     {
-                        boundsCircleTime = mfTimeWidth;
+                        visibleTimeSpan = mfTimeWidth;
                     }
 
-                    float x = maxWidth / boundsCircleTime;
+                    float xScale = maxWidth / visibleTimeSpan;
                     int nLineSegs = 0;
                
                     int iCurrPos = streamCount - 1;
@@ -204,7 +203,7 @@ public class PlaybackManager : MonoBehaviour
 
                     for (; iCurrPos > -1; iCurrPos--)
                     {
-                        lineLength = (stream.streamItems[streamCount - 1].timeFromStartMs - stream.streamItems[iCurrPos].timeFromStartMs) * x;
+                        lineLength = (stream.streamItems[streamCount - 1].timeFromStartMs - stream.streamItems[iCurrPos].timeFromStartMs) * xScale;
                         nLineSegs++;
                         if (lineLength > maxWidth)
                             break;
@@ -218,9 +217,9 @@ public class PlaybackManager : MonoBehaviour
                         dxPos = -maxWidth / 2f;
                         if (i != 0)
                         {
-                            dxPos += (stream.streamItems[iCurrPos + i].timeFromStartMs - stream.streamItems[iCurrPos].timeFromStartMs) * x;
+                            dxPos += (stream.streamItems[iCurrPos + i].timeFromStartMs - stream.streamItems[iCurrPos].timeFromStartMs) * xScale;
                         }
-                        float dyPos = (float)(stream.streamItems[iCurrPos + i].liveDataValue - stream.min) / (float)(stream.max - stream.min) * maxHeight - 20;
+                        float dyPos = (stream.streamItems[iCurrPos + i].liveDataValue - stream.min) / (stream.max - stream.min) * maxHeight - 20;
                         line.SetPosition(i, new Vector3(dxPos, dyPos, 0));
                     }
                 }
@@ -281,7 +280,7 @@ public class PlaybackManager : MonoBehaviour
                         bShowing = false;
                     }
                     else
-                    if (CreatePlayback(VelroTroLiveDataManager_001.dataStreams[dropDownGridInt - 1], nPlayback, pTempColor[nPlayback]))
+                    if (CreatePlayback(VelroTroLiveDataManager_001.dataStreams[dropDownGridInt - 1], nPlayback, pChannelColors[nPlayback]))
                     {
                         bShowing = false;
                     }
@@ -333,11 +332,11 @@ public class PlaybackManager : MonoBehaviour
 
         if (liveDataStream.streamItems.Count > 1)
         {
-            float boundsCircleTime = liveDataStream.streamItems[streamCount - 1].timeFromStartMs - liveDataStream.streamItems[0].timeFromStartMs;
-            if (boundsCircleTime < 10)
-                boundsCircleTime = 10;
+            float visibleTimeSpan = liveDataStream.streamItems[streamCount - 1].timeFromStartMs - liveDataStream.streamItems[0].timeFromStartMs;
+            if (visibleTimeSpan < 10)
+                visibleTimeSpan = 10;
 
-            float x = maxWidth / boundsCircleTime;
+            float xScale = maxWidth / visibleTimeSpan;
             int nLineSegs = 0;
             int iCurrPos = streamCount - 1;
 
@@ -345,7 +344,7 @@ public class PlaybackManager : MonoBehaviour
 
             for (; iCurrPos > -1; iCurrPos--)
             {
-                lineLength = (liveDataStream.streamItems[streamCount - 1].timeFromStartMs - liveDataStream.streamItems[iCurrPos].timeFromStartMs) * x;
+                lineLength = (liveDataStream.streamItems[streamCount - 1].timeFromStartMs - liveDataStream.streamItems[iCurrPos].timeFromStartMs) * xScale;
                 if (lineLength < maxWidth)
                     break;
 
@@ -360,10 +359,10 @@ public class PlaybackManager : MonoBehaviour
 
                 if (i != 0)
                 {
-                    dxPos += (liveDataStream.streamItems[iCurrPos + i].timeFromStartMs - liveDataStream.streamItems[iCurrPos].timeFromStartMs) * x;
+                    dxPos += (liveDataStream.streamItems[iCurrPos + i].timeFromStartMs - liveDataStream.streamItems[iCurrPos].timeFromStartMs) * xScale;
                 }
 
-                float dyPos = (float)(liveDataStream.streamItems[i].liveDataValue - liveDataStream.min) / (float)(liveDataStream.max - liveDataStream.min) * 20 - 10;
+                float dyPos = (liveDataStream.streamItems[i].liveDataValue - liveDataStream.min) / (liveDataStream.max - liveDataStream.min) * 20 - 10;
                 line.SetPosition(i, new Vector3(dxPos, dyPos, 0));
             }
         }
@@ -423,7 +422,7 @@ public class PlaybackManager : MonoBehaviour
                 Debug.Log("Create stream " + i + "  " + streamName);
                 try
                 {
-                    CreatePlayback(stream, i, pTempColor[i % 4]);
+                    CreatePlayback(stream, i, pChannelColors[i % 4]);
                 }catch( Exception e)
                 {
                     GridFlags.message = true;

@@ -29,7 +29,7 @@ public static class VelrotroGridDataConstructor_001
 		list.Add(OverBoost(configData));
         list.Add(TargetAFR(configData));
 		OptionsMenu optionsMenu = UnityEngine.GameObject.Find("Grid").GetComponent("OptionsMenu") as OptionsMenu;
-		VelrotroConfigDataHandler.pECUvars = new ECUVariableInfo[60]
+		VelrotroConfigDataHandler.pECUvars = new ECUVariableInfo[ConfigDataConstants_001.EEPROM_NUM_OPTIONS]
 		{
 			new ECUVariableInfo("Teeth Per Revolution", "teeth", false, 116, 132),
 			new ECUVariableInfo("Stroke tooth on ref pulse", string.Empty, false, 0, 65),
@@ -47,7 +47,7 @@ public static class VelrotroGridDataConstructor_001
 			new ECUVariableInfo("Coasting fuel cut RPM limit", "RPM", false, 1000, 2000),
 			new ECUVariableInfo("EGT ADC channel source", string.Empty, false, 0, 7),
 			new ECUVariableInfo("MAP Sensor Min Value", "mBar", false, 0, 2000),
-			new ECUVariableInfo("MAP Sensor Max Value", "mBar", false, 0, 4000),
+			new ECUVariableInfo("MAP Sensor Max Value", "mBar", false, 0, ConfigDataConstants_001.MAX_PRESSURE),
 			new ECUVariableInfo("MAP Sensor Min Offset", "10-bit", false, 0, 1024),
 			new ECUVariableInfo("MAP Sensor Max Offset", "10-bit", false, 0, 1024),
 			new ECUVariableInfo("MAP Averaging Limit", "mBar", false, 0, 100),
@@ -86,7 +86,7 @@ public static class VelrotroGridDataConstructor_001
 			new ECUVariableInfo("Transient Pool Percentage", string.Empty, false, 0, 200),
 			new ECUVariableInfo("Transient Recovery Percentage", string.Empty, false, 0, 100),
 			new ECUVariableInfo("Transient Fuel Deadband", "INJ Ticks", false, 0, 100),
-			new ECUVariableInfo("Boost Solenoid MAP Trigger", string.Empty, false, 0, 4000),
+			new ECUVariableInfo("Boost Solenoid MAP Trigger", string.Empty, false, 0, ConfigDataConstants_001.MAX_PRESSURE),
 			new ECUVariableInfo("Boost Solenoid TPS Control Enabled", string.Empty, false, 0, 1),
 			new ECUVariableInfo("Boost Solenoid TPS Threshold", string.Empty, false, 0, 1000),
 			new ECUVariableInfo("Debug", string.Empty, false, 0, 65535),
@@ -102,36 +102,36 @@ public static class VelrotroGridDataConstructor_001
 		{
 			return false;
 		}
-		bool flag = false;
+		bool foundError = false;
 		if (ascendingValues)
 		{
 			for (int i = 0; i < array.Length; i++)
 			{
 				if (array[i] > max)
 				{
-					flag = true;
+					foundError = true;
 				}
 				if (array[i] < min)
 				{
-					flag = true;
+					foundError = true;
 				}
 			}
 			for (int j = 1; j < array.Length; j++)
 			{
 				if (array[j] <= array[j - 1])
 				{
-					flag = true;
+					foundError = true;
 				}
 			}
 			if (array[array.Length - 1] < max / 10)
 			{
-				flag = true;
+				foundError = true;
 			}
-			if (flag)
+			if (foundError)
 			{
 				UnityEngine.Debug.Log("Error in byte step array " + name);
 			}
-			if (flag)
+			if (foundError)
 			{
 				for (int k = 0; k < array.Length; k++)
 				{
@@ -153,25 +153,25 @@ public static class VelrotroGridDataConstructor_001
 			{
 				if (array[l] > max)
 				{
-					flag = true;
+					foundError = true;
 				}
 				if (array[l] < min)
 				{
-					flag = true;
+					foundError = true;
 				}
 			}
 			for (int m = 1; m < array.Length; m++)
 			{
 				if (array[m] >= array[m - 1])
 				{
-					flag = true;
+					foundError = true;
 				}
 			}
-			if (flag)
+			if (foundError)
 			{
 				UnityEngine.Debug.Log("Error in byte step array " + name);
 			}
-			if (flag)
+			if (foundError)
 			{
 				for (int n = 0; n < array.Length; n++)
 				{
@@ -187,7 +187,7 @@ public static class VelrotroGridDataConstructor_001
 				array[0] = (byte)max;
 			}
 		}
-		if (!flag)
+		if (!foundError)
 		{
 			return true;
 		}
@@ -344,36 +344,36 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData FuelMapData(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = null;
-		ushort[] b = configData.fuelMap;
-		byte[] c = null;
-		ushort[] d = configData.fuelMapSpeedSites;
-		byte[] e = null;
-		ushort[] f = configData.fuelMapLoadSites;
-		string text = "Fuel Map";
-		string ztitle = "Engine Speed (RPM)";
-		string xtitle = "Engine Load (mBar)";
+		byte[] dataPointsByte = null;
+		ushort[] dataPointsUshort = configData.fuelMap;
+		byte[] xStepsByte = null;
+		ushort[] xStepsUshort = configData.fuelMapSpeedSites;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = configData.fuelMapLoadSites;
+		string gridName = "Fuel Map";
+		string xStepLabel = "Engine Speed (RPM)";
+		string zStepLabel = "Engine Load (mBar)";
 		int maxValue = 7000;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 10000;
-		int minXvalue = 0;
-		int maxXvalue = 4000;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = ConfigDataConstants_001.MAX_RPM;
+		int minZStep = 0;
+		int maxZStep = ConfigDataConstants_001.MAX_PRESSURE;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.rawDataPointLiveData = LiveDataTypes.BaseFuelTime;
 		gridData.xStepLiveData = LiveDataTypes.EngineSpeed;
 		gridData.zStepLiveData = LiveDataTypes.ManifoldPressure;
 		gridData.dataPointsValueLabel = "ms";
 		gridData.dataPointsLabel = "Injector Time";
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
-		gridData.zStepArrayHumanReadable = new float[maxXvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
+		gridData.zStepArrayHumanReadable = new float[maxZStep + 1];
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
 			gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.FuelTimeRawToHuman(i);
@@ -403,34 +403,34 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData IgnitionMapData(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = configData.ignitionMap;
-		ushort[] b = null;
-		byte[] c = null;
-		ushort[] d = configData.ignitionMapSpeedSites;
-		byte[] e = null;
-		ushort[] f = configData.ignitionMapLoadSites;
-		string text = "Igntion Map";
-		string ztitle = "Engine Speed (RPM)";
-		string xtitle = "Engine Load (mBar)";
+		byte[] dataPointsByte = configData.ignitionMap;
+		ushort[] dataPointsUshort = null;
+		byte[] xStepsByte = null;
+		ushort[] xStepsUshort = configData.ignitionMapSpeedSites;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = configData.ignitionMapLoadSites;
+		string gridName = "Igntion Map";
+		string xStepLabel = "Engine Speed (RPM)";
+		string zStepLabel = "Engine Load (mBar)";
 		int maxValue = 255;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 10000;
-		int minXvalue = 0;
-		int maxXvalue = 4000;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = ConfigDataConstants_001.MAX_RPM;
+		int minZStep = 0;
+		int maxZStep = ConfigDataConstants_001.MAX_PRESSURE;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.rawDataPointLiveData = LiveDataTypes.BaseIgnitionAdvance;
 		gridData.xStepLiveData = LiveDataTypes.EngineSpeed;
 		gridData.zStepLiveData = LiveDataTypes.ManifoldPressure;
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
-		gridData.zStepArrayHumanReadable = new float[maxXvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
+		gridData.zStepArrayHumanReadable = new float[maxZStep + 1];
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
 			gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.IgnitionAdvanceRawToHuman(i);
@@ -462,30 +462,30 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData AirTempSensorConversion(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = configData.airTemperatureConversionValues;
-		ushort[] b = null;
-		byte[] c = configData.airTemperatureConversionSites;
-		ushort[] d = null;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Air Temperature Sensor Conversion";
-		string ztitle = "Resistance";
-		string xtitle = string.Empty;
+		byte[] dataPointsByte = configData.airTemperatureConversionValues;
+		ushort[] dataPointsUshort = null;
+		byte[] xStepsByte = configData.airTemperatureConversionSites;
+		ushort[] xStepsUshort = null;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Air Temperature Sensor Conversion";
+		string xStepLabel = "Resistance";
+		string zStepLabel = string.Empty;
 		int maxValue = 190;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, false, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, false, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, false, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, false, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, false, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, false, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, false, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, false, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
 			gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.AirTemperatureRawToHuman(i);
@@ -515,30 +515,30 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData CoolantTempSensorConversion(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = configData.coolantTemperatureConversionValues;
-		ushort[] b = null;
-		byte[] c = configData.coolantTemperatureConversionSites;
-		ushort[] d = null;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Coolant Temperature Sensor Conversion";
-		string ztitle = "Resistance";
-		string xtitle = string.Empty;
+		byte[] dataPointsByte = configData.coolantTemperatureConversionValues;
+		ushort[] dataPointsUshort = null;
+		byte[] xStepsByte = configData.coolantTemperatureConversionSites;
+		ushort[] xStepsUshort = null;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Coolant Temperature Sensor Conversion";
+		string xStepLabel = "Resistance";
+		string zStepLabel = string.Empty;
 		int maxValue = 190;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, false, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, false, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, false, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, false, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, false, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, false, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, false, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, false, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
 			gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.CoolantTemperatureRawToHuman(i);
@@ -568,30 +568,30 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData BatteryVoltageConversion(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = configData.batteryVoltageConversionValues;
-		ushort[] b = null;
-		byte[] c = configData.batteryVoltageConversionSites;
-		ushort[] d = null;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Battery Voltage Scaling";
-		string ztitle = "Measured Voltage";
-		string xtitle = string.Empty;
+		byte[] dataPointsByte = configData.batteryVoltageConversionValues;
+		ushort[] dataPointsUshort = null;
+		byte[] xStepsByte = configData.batteryVoltageConversionSites;
+		ushort[] xStepsUshort = null;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Battery Voltage Scaling";
+		string xStepLabel = "Measured Voltage";
+		string zStepLabel = string.Empty;
 		int maxValue = 255;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
 			gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.BatteryVoltageRawToHuman(i);
@@ -621,33 +621,33 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData InjectorDeadTime(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = configData.injectorDeadTimeValues;
-		ushort[] b = null;
-		byte[] c = configData.injectorDeadTimeSites;
-		ushort[] d = null;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Injector Dead Time Compensation";
-		string ztitle = "Battery Voltage";
-		string xtitle = string.Empty;
+		byte[] dataPointsByte = configData.injectorDeadTimeValues;
+		ushort[] dataPointsUshort = null;
+		byte[] xStepsByte = configData.injectorDeadTimeSites;
+		ushort[] xStepsUshort = null;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Injector Dead Time Compensation";
+		string xStepLabel = "Battery Voltage";
+		string zStepLabel = string.Empty;
 		int maxValue = 255;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointsLabel = "Injector Dead Time";
 		gridData.dataPointsValueLabel = "ms";
 		gridData.xStepLabel = "V";
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		gridData.xStepLiveData = LiveDataTypes.BatteryVoltage;
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
@@ -674,33 +674,33 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData StartupEnrichmentCycles(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = null;
-		ushort[] b = configData.startupEnrichmentCyclesValues;
-		byte[] c = null;
-		ushort[] d = configData.startupEnrichmentCyclesSites;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Startup Fuel Enrichment Duration";
-		string ztitle = "Coolant Temperature";
-		string xtitle = string.Empty;
+		byte[] dataPointsByte = null;
+		ushort[] dataPointsUshort = configData.startupEnrichmentCyclesValues;
+		byte[] xStepsByte = null;
+		ushort[] xStepsUshort = configData.startupEnrichmentCyclesSites;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Startup Fuel Enrichment Duration";
+		string xStepLabel = "Coolant Temperature";
+		string zStepLabel = string.Empty;
 		int maxValue = 5000;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointsLabel = "Startup Enrichment Duration (Revolutions)";
 		gridData.dataPointsValueLabel = " Rev";
 		gridData.xStepLabel = "Coolant Temperature (°C)";
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		gridData.xStepLiveData = LiveDataTypes.CoolantTemperature;
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
@@ -727,33 +727,33 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData CrankingFuelTime(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = null;
-		ushort[] b = configData.crankingEnrichmentValues;
-		byte[] c = null;
-		ushort[] d = configData.crankingEnrichmentSites;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Cranking Fuel Time";
-		string ztitle = "Coolant Temperature";
-		string xtitle = string.Empty;
+		byte[] dataPointsByte = null;
+		ushort[] dataPointsUshort = configData.crankingEnrichmentValues;
+		byte[] xStepsByte = null;
+		ushort[] xStepsUshort = configData.crankingEnrichmentSites;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Cranking Fuel Time";
+		string xStepLabel = "Coolant Temperature";
+		string zStepLabel = string.Empty;
 		int maxValue = 50000;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointsLabel = "Cranking Fuel Time";
 		gridData.dataPointsValueLabel = "ms";
 		gridData.xStepLabel = "Coolant Temperature (°C)";
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		gridData.xStepLiveData = LiveDataTypes.CoolantTemperature;
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
@@ -780,33 +780,33 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData StartupEnrichment(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = null;
-		ushort[] b = configData.startupEnrichmentValues;
-		byte[] c = null;
-		ushort[] d = configData.startupEnrichmentSites;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Startup Fuel Enrichment";
-		string ztitle = "Coolant Temperature";
-		string xtitle = string.Empty;
+		byte[] dataPointsByte = null;
+		ushort[] dataPointsUshort = configData.startupEnrichmentValues;
+		byte[] xStepsByte = null;
+		ushort[] xStepsUshort = configData.startupEnrichmentSites;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Startup Fuel Enrichment";
+		string xStepLabel = "Coolant Temperature";
+		string zStepLabel = string.Empty;
 		int maxValue = 200;
 		int minValue = 100;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointsLabel = "Startup Enrichment";
 		gridData.dataPointsValueLabel = "%";
 		gridData.xStepLabel = "Coolant Temperature (°C)";
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		gridData.xStepLiveData = LiveDataTypes.CoolantTemperature;
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
@@ -833,34 +833,34 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData IgnAccelAdv(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = null;
-		ushort[] b = configData.engineAccelerationIgnitionValues;
-		byte[] c = null;
-		ushort[] d = configData.engineAccelerationIgnitionSites;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Ignition Acceleration Advance";
-		string ztitle = "Acceleration";
-		string xtitle = string.Empty;
+		byte[] dataPointsByte = null;
+		ushort[] dataPointsUshort = configData.engineAccelerationIgnitionValues;
+		byte[] xStepsByte = null;
+		ushort[] xStepsUshort = configData.engineAccelerationIgnitionSites;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Ignition Acceleration Advance";
+		string xStepLabel = "Acceleration";
+		string zStepLabel = string.Empty;
 		int maxValue = 30;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 3000;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 3000;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointsLabel = "Acceleration Ignition Advance";
 		gridData.dataPointsValueLabel = "°";
 		gridData.xStepLabel = "Engine Acceleration (RPM/s)";
 		gridData.xStepLiveData = LiveDataTypes.EngineAcceleration;
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
 			gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.IgnitionAdvanceRawToHuman(i);
@@ -886,33 +886,33 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData BoostTarget(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = null;
-		ushort[] b = configData.boostTargetValues;
-		byte[] c = null;
-		ushort[] d = configData.boostTargetSites;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Boost Solenoid Duty";
-		string ztitle = "Engine Speed";
-		string xtitle = "%";
+		byte[] dataPointsByte = null;
+		ushort[] dataPointsUshort = configData.boostTargetValues;
+		byte[] xStepsByte = null;
+		ushort[] xStepsUshort = configData.boostTargetSites;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Boost Solenoid Duty";
+		string xStepLabel = "Engine Speed";
+		string zStepLabel = "%";
 		int maxValue = 85;
 		int minValue = 15;
-		int minZvalue = 0;
-		int maxZvalue = 10000;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = ConfigDataConstants_001.MAX_RPM;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointsLabel = "Duty Cycle";
 		gridData.dataPointsValueLabel = "%";
 		gridData.xStepLabel = "RPM";
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		gridData.xStepLiveData = LiveDataTypes.EngineSpeed;
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
@@ -939,33 +939,33 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData OverBoost(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = null;
-		ushort[] b = configData.overBoostLimitValues;
-		byte[] c = null;
-		ushort[] d = configData.overBoostLimitSites;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Over Boost Limit";
-		string ztitle = "Engine Speed";
-		string xtitle = string.Empty;
-		int maxValue = 4000;
+		byte[] dataPointsByte = null;
+		ushort[] dataPointsUshort = configData.overBoostLimitValues;
+		byte[] xStepsByte = null;
+		ushort[] xStepsUshort = configData.overBoostLimitSites;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Over Boost Limit";
+		string xStepLabel = "Engine Speed";
+		string zStepLabel = string.Empty;
+		int maxValue = ConfigDataConstants_001.MAX_PRESSURE;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 10000;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = ConfigDataConstants_001.MAX_RPM;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointsLabel = "Over Boost Limit";
 		gridData.dataPointsValueLabel = "mBar";
 		gridData.xStepLabel = "RPM";
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		gridData.xStepLiveData = LiveDataTypes.EngineSpeed;
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
@@ -992,33 +992,33 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData TransientEnrichment(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = null;
-		ushort[] b = configData.transientFuelAccelClampValues;
-		byte[] c = null;
-		ushort[] d = configData.transientFuelAccelClampSites;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Transient Fuel Clamp";
-		string ztitle = "Engine Speed";
-		string xtitle = "Percent of base fuel";
+		byte[] dataPointsByte = null;
+		ushort[] dataPointsUshort = configData.transientFuelAccelClampValues;
+		byte[] xStepsByte = null;
+		ushort[] xStepsUshort = configData.transientFuelAccelClampSites;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Transient Fuel Clamp";
+		string xStepLabel = "Engine Speed";
+		string zStepLabel = "Percent of base fuel";
 		int maxValue = 100;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 10000;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = ConfigDataConstants_001.MAX_RPM;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointsLabel = "Transient Fuel Clamp (%)";
 		gridData.dataPointsValueLabel = "%";
 		gridData.xStepLabel = "Engine Speed (RPM)";
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		gridData.xStepLiveData = LiveDataTypes.EngineSpeed;
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
@@ -1045,33 +1045,33 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData ExhaustGasTemperature(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = null;
-		ushort[] b = configData.EGTValues;
-		byte[] c = null;
-		ushort[] d = configData.EGTSites;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Exhaust Gas Temperature Calibration";
-		string ztitle = "Thermocouple Voltage";
-		string xtitle = "Temperature";
+		byte[] dataPointsByte = null;
+		ushort[] dataPointsUshort = configData.EGTValues;
+		byte[] xStepsByte = null;
+		ushort[] xStepsUshort = configData.EGTSites;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Exhaust Gas Temperature Calibration";
+		string xStepLabel = "Thermocouple Voltage";
+		string zStepLabel = "Temperature";
 		int maxValue = 1000;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointsLabel = "Exhaust Gas Temperature (°C)";
 		gridData.dataPointsValueLabel = "°C";
 		gridData.xStepLabel = "Voltage (V)";
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		gridData.xStepLiveData = LiveDataTypes.ExternalThermocouple;
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
@@ -1098,33 +1098,33 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData DwellTimeConversion(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = configData.dwellTimeValues;
-		ushort[] b = null;
-		byte[] c = configData.dwellTimeSites;
-		ushort[] d = null;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Ignition Coil Dwell Compensation";
-		string ztitle = "Battery Voltage";
-		string xtitle = string.Empty;
+		byte[] dataPointsByte = configData.dwellTimeValues;
+		ushort[] dataPointsUshort = null;
+		byte[] xStepsByte = configData.dwellTimeSites;
+		ushort[] xStepsUshort = null;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Ignition Coil Dwell Compensation";
+		string xStepLabel = "Battery Voltage";
+		string zStepLabel = string.Empty;
 		int maxValue = 255;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.dataPointsLabel = "Dwell Time";
 		gridData.dataPointsValueLabel = "ms";
 		gridData.xStepLabel = "V";
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		gridData.xStepLiveData = LiveDataTypes.BatteryVoltage;
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
@@ -1151,32 +1151,32 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData FuelAirTempCompensation(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = configData.fuelAirTempCompensationValues;
-		ushort[] b = null;
-		byte[] c = configData.fuelAirTempCompensationSites;
-		ushort[] d = null;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Fuel Air Temperature Compensation";
-		string ztitle = "Air Temperature";
-		string xtitle = null;
+		byte[] dataPointsByte = configData.fuelAirTempCompensationValues;
+		ushort[] dataPointsUshort = null;
+		byte[] xStepsByte = configData.fuelAirTempCompensationSites;
+		ushort[] xStepsUshort = null;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Fuel Air Temperature Compensation";
+		string xStepLabel = "Air Temperature";
+		string zStepLabel = null;
 		int maxValue = 200;
 		int minValue = 80;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.rawDataPointLiveData = LiveDataTypes.FuelAirTempCompensation;
 		gridData.xStepLiveData = LiveDataTypes.AirTemperature;
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
 			gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.FuelAirTemperatureCompensationRawToHuman(i);
@@ -1204,32 +1204,32 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData FuelCoolantTempCompensation(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = configData.fuelCoolantTempCompensationValues;
-		ushort[] b = null;
-		byte[] c = configData.fuelCoolantTempCompensationSites;
-		ushort[] d = null;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Fuel Coolant Temperature Compensation";
-		string ztitle = "Coolant Temperature";
-		string xtitle = null;
+		byte[] dataPointsByte = configData.fuelCoolantTempCompensationValues;
+		ushort[] dataPointsUshort = null;
+		byte[] xStepsByte = configData.fuelCoolantTempCompensationSites;
+		ushort[] xStepsUshort = null;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Fuel Coolant Temperature Compensation";
+		string xStepLabel = "Coolant Temperature";
+		string zStepLabel = null;
 		int maxValue = 255;
 		int minValue = 100;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.rawDataPointLiveData = LiveDataTypes.FuelCoolantTempCompensation;
 		gridData.xStepLiveData = LiveDataTypes.CoolantTemperature;
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
 			gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.FuelCoolantTemperatureCompensationRawToHuman(i);
@@ -1257,31 +1257,31 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData MinPWMValveDuty(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = configData.MinPWMDutyValues;
-		ushort[] b = null;
-		byte[] c = configData.minPWMDutySites;
-		ushort[] d = null;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Minimum PWM valve duty";
-		string ztitle = "Coolant Temperature";
-		string xtitle = null;
+		byte[] dataPointsByte = configData.MinPWMDutyValues;
+		ushort[] dataPointsUshort = null;
+		byte[] xStepsByte = configData.minPWMDutySites;
+		ushort[] xStepsUshort = null;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Minimum PWM valve duty";
+		string xStepLabel = "Coolant Temperature";
+		string zStepLabel = null;
 		int maxValue = 150;
 		int minValue = 58;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.xStepLiveData = LiveDataTypes.CoolantTemperature;
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
 			gridData.dataPointHumanReadableArray[i] = (float)i / 180f * 100f;
@@ -1309,31 +1309,31 @@ public static class VelrotroGridDataConstructor_001
 
 	private static GridData CrankingIgnitionAdvance(ConfigurationDataLayout_001 configData)
 	{
-		byte[] a = configData.crankingIgnitionValues;
-		ushort[] b = null;
-		byte[] c = configData.crankingIgnitionSites;
-		ushort[] d = null;
-		byte[] e = null;
-		ushort[] f = null;
-		string text = "Cranking Ignition Advance";
-		string ztitle = "Coolant Temperature";
-		string xtitle = null;
+		byte[] dataPointsByte = configData.crankingIgnitionValues;
+		ushort[] dataPointsUshort = null;
+		byte[] xStepsByte = configData.crankingIgnitionSites;
+		ushort[] xStepsUshort = null;
+		byte[] zStepsByte = null;
+		ushort[] zStepsUshort = null;
+		string gridName = "Cranking Ignition Advance";
+		string xStepLabel = "Coolant Temperature";
+		string zStepLabel = null;
 		int maxValue = 255;
 		int minValue = 0;
-		int minZvalue = 0;
-		int maxZvalue = 255;
-		int minXvalue = 0;
-		int maxXvalue = 0;
-		CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-		CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-		CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-		CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-		CheckByteDataPoints(a, minValue, maxValue, text);
-		CheckUshortDataPoints(b, minValue, maxValue, text);
-		GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+		int minXStep = 0;
+		int maxXStep = 255;
+		int minZStep = 0;
+		int maxZStep = 0;
+		CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+		CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+		CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+		CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+		CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+		CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+		GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
 		gridData.xStepLiveData = LiveDataTypes.CoolantTemperature;
 		gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-		gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+		gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
 		for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
 		{
 			gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.IgnitionAdvanceRawToHuman(i);
@@ -1361,32 +1361,32 @@ public static class VelrotroGridDataConstructor_001
 
     private static GridData IgnitionAirTempCompensation(ConfigurationDataLayout_001 configData)
     {
-        byte[] a = configData.ignitionAirTempCompensationValues;
-        ushort[] b = null;
-        byte[] c = configData.ignitionAirTempCompensationSites;
-        ushort[] d = null;
-        byte[] e = null;
-        ushort[] f = null;
-        string text = "Ignition Air Temperature Compensation";
-        string ztitle = "Air Temperature";
-        string xtitle = null;
+        byte[] dataPointsByte = configData.ignitionAirTempCompensationValues;
+        ushort[] dataPointsUshort = null;
+        byte[] xStepsByte = configData.ignitionAirTempCompensationSites;
+        ushort[] xStepsUshort = null;
+        byte[] zStepsByte = null;
+        ushort[] zStepsUshort = null;
+        string gridName = "Ignition Air Temperature Compensation";
+        string xStepLabel = "Air Temperature";
+        string zStepLabel = null;
         int maxValue = 192;
         int minValue = 64;
-        int minZvalue = 0;
-        int maxZvalue = 255;
-        int minXvalue = 0;
-        int maxXvalue = 0;
-        CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-        CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-        CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-        CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-        CheckByteDataPoints(a, minValue, maxValue, text);
-        CheckUshortDataPoints(b, minValue, maxValue, text);
-        GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+        int minXStep = 0;
+        int maxXStep = 255;
+        int minZStep = 0;
+        int maxZStep = 0;
+        CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+        CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+        CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+        CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+        CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+        CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+        GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
         gridData.rawDataPointLiveData = LiveDataTypes.IgnitionAirTempAdvance;
         gridData.xStepLiveData = LiveDataTypes.AirTemperature;
         gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-        gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+        gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
         for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
         {
             gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.IgnCompRawToHuman(i);
@@ -1414,32 +1414,32 @@ public static class VelrotroGridDataConstructor_001
 
     private static GridData IgnitionCoolantTempCompensation(ConfigurationDataLayout_001 configData)
     {
-        byte[] a = configData.ignitionCoolantTempCompensationValues;
-        ushort[] b = null;
-        byte[] c = configData.ignitionCoolantTempCompensationSites;
-        ushort[] d = null;
-        byte[] e = null;
-        ushort[] f = null;
-        string text = "Ignition Coolant Temperature Compensation";
-        string ztitle = "Coolant Temperature";
-        string xtitle = null;
+        byte[] dataPointsByte = configData.ignitionCoolantTempCompensationValues;
+        ushort[] dataPointsUshort = null;
+        byte[] xStepsByte = configData.ignitionCoolantTempCompensationSites;
+        ushort[] xStepsUshort = null;
+        byte[] zStepsByte = null;
+        ushort[] zStepsUshort = null;
+        string gridName = "Ignition Coolant Temperature Compensation";
+        string xStepLabel = "Coolant Temperature";
+        string zStepLabel = null;
         int maxValue = 192;
         int minValue = 64;
-        int minZvalue = 0;
-        int maxZvalue = 255;
-        int minXvalue = 0;
-        int maxXvalue = 0;
-        CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-        CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-        CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-        CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-        CheckByteDataPoints(a, minValue, maxValue, text);
-        CheckUshortDataPoints(b, minValue, maxValue, text);
-        GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+        int minXStep = 0;
+        int maxXStep = 255;
+        int minZStep = 0;
+        int maxZStep = 0;
+        CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+        CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+        CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+        CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+        CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+        CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+        GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
         gridData.rawDataPointLiveData = LiveDataTypes.IgnitionCoolantTempAdvance;
         gridData.xStepLiveData = LiveDataTypes.CoolantTemperature;
         gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-        gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
+        gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
         for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
         {
             gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.IgnCompRawToHuman(i);
@@ -1467,34 +1467,34 @@ public static class VelrotroGridDataConstructor_001
 
     private static GridData TargetAFR(ConfigurationDataLayout_001 configData)
     {
-        byte[] a = configData.targetAFRValues;
-        ushort[] b = null;
-        byte[] c = null;
-        ushort[] d = configData.targetAFRSpeedSites;
-        byte[] e = null;
-        ushort[] f = configData.targetAFRLoadSites;
-        string text = "Target AFR";
-        string ztitle = "Engine Speed";
-        string xtitle = "Engine Load";
+        byte[] dataPointsByte = configData.targetAFRValues;
+        ushort[] dataPointsUshort = null;
+        byte[] xStepsByte = null;
+        ushort[] xStepsUshort = configData.targetAFRSpeedSites;
+        byte[] zStepsByte = null;
+        ushort[] zStepsUshort = configData.targetAFRLoadSites;
+        string gridName = "Target AFR";
+        string xStepLabel = "Engine Speed";
+        string zStepLabel = "Engine Load";
         int maxValue = 160;
         int minValue = 120;
-        int minZvalue = 0;
-        int maxZvalue = 10000;
-        int minXvalue = 0;
-        int maxXvalue = 4000;
-        CheckByteStepsArray(c, minZvalue, maxZvalue, true, text);
-        CheckByteStepsArray(e, minXvalue, maxXvalue, true, text);
-        CheckUshortStepsArray(d, minZvalue, maxZvalue, true, text);
-        CheckUshortStepsArray(f, minXvalue, maxXvalue, true, text);
-        CheckByteDataPoints(a, minValue, maxValue, text);
-        CheckUshortDataPoints(b, minValue, maxValue, text);
-        GridData gridData = new GridData(a, b, c, d, e, f, text, ztitle, xtitle, maxValue, minValue, minZvalue, maxZvalue, minXvalue, maxXvalue);
+        int minXStep = 0;
+        int maxXStep = ConfigDataConstants_001.MAX_RPM;
+        int minZStep = 0;
+        int maxZStep = ConfigDataConstants_001.MAX_PRESSURE;
+        CheckByteStepsArray(xStepsByte, minXStep, maxXStep, true, gridName);
+        CheckByteStepsArray(zStepsByte, minZStep, maxZStep, true, gridName);
+        CheckUshortStepsArray(xStepsUshort, minXStep, maxXStep, true, gridName);
+        CheckUshortStepsArray(zStepsUshort, minZStep, maxZStep, true, gridName);
+        CheckByteDataPoints(dataPointsByte, minValue, maxValue, gridName);
+        CheckUshortDataPoints(dataPointsUshort, minValue, maxValue, gridName);
+        GridData gridData = new GridData(dataPointsByte, dataPointsUshort, xStepsByte, xStepsUshort, zStepsByte, zStepsUshort, gridName, xStepLabel, zStepLabel, maxValue, minValue, minXStep, maxXStep, minZStep, maxZStep);
         gridData.rawDataPointLiveData = LiveDataTypes.AirFuelRatio;
         gridData.xStepLiveData = LiveDataTypes.EngineSpeed;
         gridData.zStepLiveData = LiveDataTypes.ManifoldPressure;
         gridData.dataPointHumanReadableArray = new float[maxValue + 1];
-        gridData.xStepArrayHumanReadable = new float[maxZvalue + 1];
-        gridData.zStepArrayHumanReadable = new float[maxXvalue + 1];
+        gridData.xStepArrayHumanReadable = new float[maxXStep + 1];
+        gridData.zStepArrayHumanReadable = new float[maxZStep + 1];
         for (int i = 0; i < gridData.dataPointHumanReadableArray.Length; i++)
         {
             gridData.dataPointHumanReadableArray[i] = VelroTroRawValueConverter_001.TargetAFRRawToHuman(i);
