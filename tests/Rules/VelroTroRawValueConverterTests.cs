@@ -21,7 +21,7 @@ public class VelroTroRawValueConverterTests
     {
         // adc 128: 2.51 V through the 1000 Ohm pull-up = 1007.9 Ohm measured; without the 6190 Ohm in parallel 1203.9 Ohm.
         Assert.Equal(1204f, VelroTroRawValueConverter_001.SensorResistanceRawToHuman(128));
-        // adc 230: 4.51 V = 9200 Ohm measured, more than 6190 Ohm can give: the sum comes out negative.
+        // adc 230: 4.51 V = 9200 Ohm measured, more than 6190 Ohm can give: the corrected resistance comes out negative.
         Assert.Equal(500000f, VelroTroRawValueConverter_001.SensorResistanceRawToHuman(230));
     }
 }

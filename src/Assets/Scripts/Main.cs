@@ -3,7 +3,7 @@ public class Main : UnityEngine.MonoBehaviour {
     private bool loadSerialConfigData;
     private bool showLoadEEPROMMenu;
     public VelroTroEngineSimulator_001 engineSimulator = new VelroTroEngineSimulator_001();
-    private System.Threading.Thread t;
+    private System.Threading.Thread logThread;
     public int port = 8001;
     private System.Threading.Thread receiveThread;
     private System.Net.Sockets.UdpClient client;
@@ -61,8 +61,7 @@ public class Main : UnityEngine.MonoBehaviour {
                 byte[] data = client.Receive(ref remoteEndPoint);
                 if (data != null) {
                     newUDPData = false;
-                    string text = System.Text.Encoding.UTF8.GetString(data);
-                    lastReceivedUDPPacket = text;
+                    lastReceivedUDPPacket = System.Text.Encoding.UTF8.GetString(data);
                     newUDPData = true;
                     GridFlags.UDPPackets++;
                 }
@@ -75,9 +74,9 @@ public class Main : UnityEngine.MonoBehaviour {
         }
     }
     private void Start() {
-        t = new System.Threading.Thread(new System.Threading.ThreadStart(SaveLogData));
-        t.IsBackground = true;
-        t.Start();
+        logThread = new System.Threading.Thread(new System.Threading.ThreadStart(SaveLogData));
+        logThread.IsBackground = true;
+        logThread.Start();
         base.InvokeRepeating("callSerial", 0f, 0.01f);
         try {
             client = new System.Net.Sockets.UdpClient(port);
@@ -91,7 +90,7 @@ public class Main : UnityEngine.MonoBehaviour {
             base.InvokeRepeating("SimulateSerialData", 0f, 0.05f);
         }
         if (UnityEngine.PlayerPrefs.GetString("COMPORT") != string.Empty) {
-            VelrotroConfigDataHandler.serialHandler = new VelroTroECUInterface_001(UnityEngine.PlayerPrefs.GetString("COMPORT"), 19200);
+            VelrotroConfigDataHandler.serialHandler = new VelroTroECUInterface_001(UnityEngine.PlayerPrefs.GetString("COMPORT"), VelroTroSerialConstants_001.baudRate);
         }
         if (UDPRunning == 1) {
             UnityEngine.Debug.Log("UDP Running");
@@ -104,7 +103,7 @@ public class Main : UnityEngine.MonoBehaviour {
         DialManager.CheckAlarms();
         if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.P)) {
             if (VelrotroConfigDataHandler.serialHandler == null || !VelrotroConfigDataHandler.serialHandler.SerialPortIsOpen) {
-                VelrotroConfigDataHandler.serialHandler = new VelroTroECUInterface_001(string.Empty, 19200);
+                VelrotroConfigDataHandler.serialHandler = new VelroTroECUInterface_001(string.Empty, VelroTroSerialConstants_001.baudRate);
             }
         }
         if (!GridManager.gridDataLoaded) {

@@ -9,7 +9,7 @@ public class VelroTroECUInterface_001
 	private SerialPort serialPort;
 	private int baudRate;
 	private int serialRxBufferPosition;
-	private byte[] serialRxBuffer = new byte[4096];
+	private byte[] serialRxBuffer = new byte[VelroTroSerialConstants_001.serialBufferSize];
 	private byte[] serialTxPacket;
 	private string serialPortName;
 
@@ -28,8 +28,8 @@ public class VelroTroECUInterface_001
 	private string serialPortErrorString = "No errors detected.";
 	private bool eepromReceived;
 	public bool eepromReceivedPub;
-	private byte[] eeprom = new byte[2048];
-	private byte[] eepromCopy = new byte[2048];
+	private byte[] eeprom = new byte[ConfigDataConstants_001.EEPROM_SIZE];
+	private byte[] eepromCopy = new byte[ConfigDataConstants_001.EEPROM_SIZE];
 	private bool ecuProcessingCommand;
 	private bool commandHeaderReceived;
 	private bool packetReceived;
@@ -407,8 +407,7 @@ public class VelroTroECUInterface_001
 				byte[] packetData = new byte[commandHeader.packetHeader.packetSize - Marshal.SizeOf(commandHeader.packetHeader.crcHeader)];
 				Array.Copy(serialRxBuffer, Marshal.SizeOf(commandHeader.packetHeader.crcHeader), packetData, 0, packetData.Length);
 
-				ushort lrc = VelroTroInteropServices.CalculateLRC(packetData);
-				rxLRC = lrc;
+				rxLRC = VelroTroInteropServices.CalculateLRC(packetData);
 				rxLRCReceived = commandHeader.packetHeader.crcHeader.crc16;
 
 				ecuProcessingCommand = false;
@@ -416,7 +415,7 @@ public class VelroTroECUInterface_001
 
 
 
-				if(commandHeader.commandByte == 0xFF)
+				if(commandHeader.commandByte == (byte)USARTCommand.USARTCommand_CRCFailure)
 				{
 					byte[] errorPacketData = new byte[commandHeader.packetHeader.packetSize];
 					Array.Copy(serialRxBuffer, errorPacketData, commandHeader.packetHeader.packetSize);
@@ -434,11 +433,11 @@ public class VelroTroECUInterface_001
 				packetCount++;
 				timeoutCount = 0;
 
-				if(commandHeader.commandByte == 2)
+				if(commandHeader.commandByte == (byte)USARTCommand.USARTCommand_SendConfigData)
 				{
                     Debug.Log("Serial: EEPROM Received");
 
-					if(serialRxBufferPosition != 2048)
+					if(serialRxBufferPosition != ConfigDataConstants_001.EEPROM_SIZE)
 					{
 						Debug.Log("Incorrect EEPROM size");
 						serialPortError = true;
@@ -488,7 +487,7 @@ public class VelroTroECUInterface_001
 					}
 				}
 
-				if(commandHeader.commandByte == 3)
+				if(commandHeader.commandByte == (byte)USARTCommand.USARTCommand_UpdateConfigData)
 				{
 					byte[] writeToRAMHeaderData = new byte[Marshal.SizeOf(writeToRamHeader)];
 					Array.Copy(serialTxPacket, writeToRAMHeaderData, writeToRAMHeaderData.Length);
@@ -500,7 +499,7 @@ public class VelroTroECUInterface_001
 					UpdateConfigData(configData);
 				}
 
-				if(commandHeader.commandByte == 1)
+				if(commandHeader.commandByte == (byte)USARTCommand.USARTCommand_SendLiveDataPacket)
 				{
 					byte[] liveDataPacketData = new byte[Marshal.SizeOf(liveDataPacket)];
 					Array.Copy(serialRxBuffer, liveDataPacketData, liveDataPacketData.Length);
@@ -518,7 +517,7 @@ public class VelroTroECUInterface_001
 					}
 				}					
 
-				if(commandHeader.commandByte == 4)
+				if(commandHeader.commandByte == (byte)USARTCommand.USARTCommand_SendECUData)
 				{
 					byte[] ecuDataPacketData = new byte[Marshal.SizeOf(ecuDataPacket)];
 					Array.Copy(serialRxBuffer, ecuDataPacketData, ecuDataPacketData.Length);
@@ -537,7 +536,7 @@ public class VelroTroECUInterface_001
 					}
 				}
 
-				if(commandHeader.commandByte == 0)
+				if(commandHeader.commandByte == (byte)USARTCommand.USARTCommand_SaveConfigToEEPROM)
 				{
 					configDataSaveToEEPROMComplete = true;
 				}
@@ -570,7 +569,7 @@ public class VelroTroECUInterface_001
 			return false;
 		}
 
-		if(sendData.Length > 1024)
+		if(sendData.Length > VelroTroSerialConstants_001.ECURxBufferSize)
 		{
 			return false;
 		}
@@ -647,7 +646,7 @@ public class VelroTroECUInterface_001
 		}		
 
 		commandHeader = new USARTCommandHeader_001();	
-		commandHeader.commandByte = 2;
+		commandHeader.commandByte = (byte)USARTCommand.USARTCommand_SendConfigData;
 		commandHeader.packetHeader.crcHeader.startZeroByte = 0x00;
 		commandHeader.packetHeader.packetSize = (ushort) Marshal.SizeOf(commandHeader);
 
@@ -668,7 +667,7 @@ public class VelroTroECUInterface_001
 		Debug.Log("Save EEPROM request serial handler.");		
 
 		commandHeader = new USARTCommandHeader_001();	
-		commandHeader.commandByte = 0;
+		commandHeader.commandByte = (byte)USARTCommand.USARTCommand_SaveConfigToEEPROM;
 		commandHeader.packetHeader.crcHeader.startZeroByte = 0x00;
 		commandHeader.packetHeader.packetSize = (ushort) Marshal.SizeOf(commandHeader);
 
@@ -688,7 +687,7 @@ public class VelroTroECUInterface_001
 
 		byte[] configDataBytes = VelroTroInteropServices.StructToBytes(configData);
 
-		if(configDataBytes.Length != 2048)
+		if(configDataBytes.Length != ConfigDataConstants_001.EEPROM_SIZE)
 		{
 			return false;
 		}
@@ -696,8 +695,8 @@ public class VelroTroECUInterface_001
 		int startByte = 0;
 		int endByte = 0;
 
-		bool first = false;
-		bool second = false;
+		bool startByteFound = false;
+		bool dataChanged = false;
 
 		USARTWriteToRamHeader_001 writeToRamHeader = new USARTWriteToRamHeader_001();
 
@@ -725,19 +724,19 @@ public class VelroTroECUInterface_001
 		{
 			if(eeprom[i] != configDataBytes[i])
 			{
-				if(!first)
+				if(!startByteFound)
 				{
 					startByte = i;
-					first = true;
+					startByteFound = true;
 				}
 
 				endByte = i;
-				second = true;
+				dataChanged = true;
 			}
 		}
 
 
-		if(!second)
+		if(!dataChanged)
 		{
             Debug.Log("No EEPROM Data Changed");
             updatingConfigData = false;
@@ -751,9 +750,9 @@ public class VelroTroECUInterface_001
 		GridFlags.syncedWithECU = false;
 
 		int count = endByte - startByte + 1;
-		if(count > 1024-Marshal.SizeOf(writeToRamHeader))
+		if(count > VelroTroSerialConstants_001.ECURxBufferSize-Marshal.SizeOf(writeToRamHeader))
 		{
-			count = 1024-Marshal.SizeOf(writeToRamHeader);
+			count = VelroTroSerialConstants_001.ECURxBufferSize-Marshal.SizeOf(writeToRamHeader);
 		}
 
 
@@ -761,7 +760,7 @@ public class VelroTroECUInterface_001
 
 		writeToRamHeader.commandHeader.packetHeader.crcHeader.startZeroByte = 0x00;
 		writeToRamHeader.commandHeader.packetHeader.packetSize = (ushort) sentData.Length;
-		writeToRamHeader.commandHeader.commandByte = 0x03;
+		writeToRamHeader.commandHeader.commandByte = (byte)USARTCommand.USARTCommand_UpdateConfigData;
 		writeToRamHeader.startByte = (ushort) startByte;
 		writeToRamHeader.count = (ushort) count;
 
@@ -790,7 +789,7 @@ public class VelroTroECUInterface_001
 		}
 
 		commandHeader = new USARTCommandHeader_001();	
-		commandHeader.commandByte = 1;
+		commandHeader.commandByte = (byte)USARTCommand.USARTCommand_SendLiveDataPacket;
 		commandHeader.packetHeader.crcHeader.startZeroByte = 0x00;
 		commandHeader.packetHeader.packetSize = (ushort) Marshal.SizeOf(commandHeader);
 
@@ -807,7 +806,7 @@ public class VelroTroECUInterface_001
 		}
 
 		commandHeader = new USARTCommandHeader_001();	
-		commandHeader.commandByte = 4;
+		commandHeader.commandByte = (byte)USARTCommand.USARTCommand_SendECUData;
 		commandHeader.packetHeader.crcHeader.startZeroByte = 0x00;
 		commandHeader.packetHeader.packetSize = (ushort) Marshal.SizeOf(commandHeader);
 

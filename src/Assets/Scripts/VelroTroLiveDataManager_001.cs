@@ -170,8 +170,8 @@ public static class VelroTroLiveDataManager_001
         // calculate injector pulse length
         float mUnitCycle = 2000.0f / (motorSpeed / 60.0f);
 
-        float maxInjectorDuty = VelrotroConfigDataHandler.activeConfigData.ECUOptions[28];
-        float injectorPulse = cylinderRequiredFuel + injectorDeadTimeMs * maxInjectorDuty;
+        float injectionsPerCycle = VelrotroConfigDataHandler.activeConfigData.ECUOptions[28];
+        float injectorPulse = cylinderRequiredFuel + injectorDeadTimeMs * injectionsPerCycle;
 
         if (injectorPulse > mUnitCycle)
         {
@@ -347,10 +347,10 @@ public static class VelroTroLiveDataManager_001
 				    stream.streamItems.Add(new VelroTroLiveDataStreamItem_001(duty, (int)duty, timeNow));
 				    break;
 			    case LiveDataTypes.InjectorPulseLength:
-				    float length = (cylinderRequiredFuel + injectorDeadTimeMs * maxInjectorDuty) / maxInjectorDuty;
-				    if (length > mUnitCycle / maxInjectorDuty)
+				    float length = (cylinderRequiredFuel + injectorDeadTimeMs * injectionsPerCycle) / injectionsPerCycle;
+				    if (length > mUnitCycle / injectionsPerCycle)
 				    {
-					    length = (mUnitCycle / maxInjectorDuty);   //clamp the pulse length to the unit cycle and the max injector duty     
+					    length = (mUnitCycle / injectionsPerCycle);   //clamp the pulse length to the unit cycle and the injections per cycle     
 				    }
 				    stream.streamItems.Add(new VelroTroLiveDataStreamItem_001(length, (int)length, timeNow));
 				    break;

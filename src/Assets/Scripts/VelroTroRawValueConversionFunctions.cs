@@ -12,12 +12,12 @@ public static class VelroTroRawValueConverter_001
 
 	public static float AirTemperatureRawToHuman(int rawValue)
 	{
-		return (float) (((float) rawValue) - 40);
+		return ((float) rawValue) - 40;
 	}
 
 	public static float CoolantTemperatureRawToHuman(int rawValue)
 	{
-		return (float) (((float) rawValue) - 40);
+		return ((float) rawValue) - 40;
 	}
 
 	public static float ThrottlePositionRawToHuman(int rawValue)
@@ -59,7 +59,7 @@ public static class VelroTroRawValueConverter_001
 
 	public static float InjectorDeadTimeRawToHuman(int rawValue)
 	{
-		return (float) (((float)rawValue) * 0.016f);	
+		return rawValue * 0.016f;	
 	}
 	
 	public static float FuelCoolantTemperatureCompensationRawToHuman(int rawValue)
@@ -100,15 +100,15 @@ public static class VelroTroRawValueConverter_001
 	public static float SensorResistanceRawToHuman(int adc)
 	{
 		float voltageSense = 0.019607844f * (float) adc;
-		float sensorResistance = (float) 1000 * voltageSense / (5.0f - voltageSense);
+		float sensorResistance = 1000 * voltageSense / (5.0f - voltageSense);
         float sensorConductance = (1.0f / sensorResistance) - (1.0f/6190);
-        float sum = 1.0f / sensorConductance;
-		if(sum < 0)
+        float correctedResistance = 1.0f / sensorConductance;
+		if(correctedResistance < 0)
 		{
-			sum = 500000f;
+			correctedResistance = 500000f;
 		}
 
-		return (float) System.Math.Round((float) sum);
+		return (float) System.Math.Round(correctedResistance);
 	}
 
 	public static float ADCVoltageRawToHuman(int rawValue)

@@ -114,8 +114,8 @@ public static class XMLHelper
 	{
 		List<bool> boolList = new List<bool>();
 
-		string[] returnBools = myString.Split(',');
-		foreach (string s in returnBools)
+		string[] boolStrings = myString.Split(',');
+		foreach (string s in boolStrings)
 		{
 			bool tryParseResult;
 			if (bool.TryParse(s.Trim(), out tryParseResult))
@@ -131,8 +131,8 @@ public static class XMLHelper
 	{
 		List<int> intList = new List<int>();
 
-		string[] returnInts = myString.Split(',');
-		foreach (string s in returnInts)
+		string[] intStrings = myString.Split(',');
+		foreach (string s in intStrings)
 		{
 			int tryParseResult;
 			if (int.TryParse(s.Trim(), out tryParseResult))

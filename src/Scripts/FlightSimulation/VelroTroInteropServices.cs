@@ -7,17 +7,17 @@ public static class VelroTroInteropServices
     {
         var sourceSize = Marshal.SizeOf(sourceStruct);
         var bytes = new byte[sourceSize];
-        var pointer = GCHandle.Alloc(bytes, GCHandleType.Pinned);
-        Marshal.StructureToPtr(sourceStruct, pointer.AddrOfPinnedObject(), false);
-        pointer.Free();
+        var handle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+        Marshal.StructureToPtr(sourceStruct, handle.AddrOfPinnedObject(), false);
+        handle.Free();
         return bytes;
     }
 
     public static object BytesToStruct(byte[] bytes, Type t)
     {
-        var pointer = GCHandle.Alloc(bytes, GCHandleType.Pinned);
-        var destStruct = Marshal.PtrToStructure(pointer.AddrOfPinnedObject(), t);
-        pointer.Free();
+        var handle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+        var destStruct = Marshal.PtrToStructure(handle.AddrOfPinnedObject(), t);
+        handle.Free();
         return destStruct;
     }
 
@@ -25,33 +25,31 @@ public static class VelroTroInteropServices
     {
         var bytes = StructToBytes(sourceStruct);
 
-        var destStruct = BytesToStruct(bytes, t);
-
-        return destStruct;
+        return BytesToStruct(bytes, t);
     }
 
     public static ushort CalculateLRC(byte[] bytes)
     {
 
-        byte[] bArr;
+        byte[] paddedBytes;
         if (bytes.Length % 2 != 0)
         {
-            bArr = new byte[(bytes.Length + 1)];
-            Array.Copy(bytes, bArr, bytes.Length);
-            bArr[bArr.Length - 1] = (byte)0;
+            paddedBytes = new byte[(bytes.Length + 1)];
+            Array.Copy(bytes, paddedBytes, bytes.Length);
+            paddedBytes[paddedBytes.Length - 1] = 0;
         }
         else
         {
-            bArr = bytes;
+            paddedBytes = bytes;
         }
 
-        UInt16[] bytesAsUint = new UInt16[bArr.Length / 2];
-        Buffer.BlockCopy(bArr, 0, bytesAsUint, 0, bArr.Length);
+        UInt16[] bytesAsUint = new UInt16[paddedBytes.Length / 2];
+        Buffer.BlockCopy(paddedBytes, 0, bytesAsUint, 0, paddedBytes.Length);
 
-        UInt16 lrc = (UInt16)0;
+        UInt16 lrc = 0;
 
-        foreach (UInt16 ut in bytesAsUint)
-            lrc += ut;
+        foreach (UInt16 word in bytesAsUint)
+            lrc += word;
 
         return (UInt16)((~lrc) + 1);
 

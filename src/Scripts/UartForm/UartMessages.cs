@@ -49,10 +49,10 @@ public struct USARTLiveDataPacket_001
 {
     public USARTCommandHeader_001 commandHeader;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = VelroTroSerialConstants_001.ADCChannels)]
     public byte[] analogue_values;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = VelroTroSerialConstants_001.ADCChannels)]
     public UInt16[] sensor_values;
 
     public byte injectorDeadTime;

@@ -9,8 +9,8 @@ public class VelroTroEngineSimulator_001
 
     public VelroTroEngineSimulator_001()
     {
-        packet.analogue_values = new byte[8];
-        packet.sensor_values = new ushort[8];
+        packet.analogue_values = new byte[VelroTroSerialConstants_001.ADCChannels];
+        packet.sensor_values = new ushort[VelroTroSerialConstants_001.ADCChannels];
         packet.sensor_values[3] = 1000;
     }
 

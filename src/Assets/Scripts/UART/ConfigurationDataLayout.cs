@@ -3,7 +3,7 @@ using System;
 using UnityEngine;
 using System.Runtime.InteropServices;
 
-[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 2048)]
+[StructLayout(LayoutKind.Sequential, Pack = 1, Size = ConfigDataConstants_001.EEPROM_SIZE)]
 [XmlRootAttribute("ConfigData")]
 public struct ConfigurationDataLayout_001
 {
@@ -15,19 +15,19 @@ public struct ConfigurationDataLayout_001
     public UInt32 bootloader;
     public UInt32 uniqueID;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 15)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.EEPROM_NUM_MAP_SPEED_SITES)]
     public ushort[] fuelMapSpeedSites;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 15)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.EEPROM_NUM_MAP_LOAD_SITES)]
     public ushort[] fuelMapLoadSites;
 
     [MarshalAs(UnmanagedType.ByValArray, SizeConst = 225)]
     public ushort[] fuelMap;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 15)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.EEPROM_NUM_MAP_SPEED_SITES)]
     public ushort[] ignitionMapSpeedSites;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 15)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.EEPROM_NUM_MAP_LOAD_SITES)]
     public ushort[] ignitionMapLoadSites;
 
     [MarshalAs(UnmanagedType.ByValArray, SizeConst = 225)]
@@ -74,35 +74,35 @@ public struct ConfigurationDataLayout_001
     [XmlElement(DataType = "hexBinary")]
     public byte[] dwellTimeValues;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.COMPENSATION_DATA_2D_MAP_SIZE)]
     [XmlElement(DataType = "hexBinary")]
     public byte[] fuelAirTempCompensationSites;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.COMPENSATION_DATA_2D_MAP_SIZE)]
     [XmlElement(DataType = "hexBinary")]
     public byte[] fuelAirTempCompensationValues;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.COMPENSATION_DATA_2D_MAP_SIZE)]
     [XmlElement(DataType = "hexBinary")]
     public byte[] fuelCoolantTempCompensationSites;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.COMPENSATION_DATA_2D_MAP_SIZE)]
     [XmlElement(DataType = "hexBinary")]
     public byte[] fuelCoolantTempCompensationValues;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.COMPENSATION_DATA_2D_MAP_SIZE)]
     [XmlElement(DataType = "hexBinary")]
     public byte[] ignitionAirTempCompensationSites;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.COMPENSATION_DATA_2D_MAP_SIZE)]
     [XmlElement(DataType = "hexBinary")]
     public byte[] ignitionAirTempCompensationValues;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.COMPENSATION_DATA_2D_MAP_SIZE)]
     [XmlElement(DataType = "hexBinary")]
     public byte[] ignitionCoolantTempCompensationSites;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.COMPENSATION_DATA_2D_MAP_SIZE)]
     [XmlElement(DataType = "hexBinary")]
     public byte[] ignitionCoolantTempCompensationValues;
 
@@ -179,6 +179,6 @@ public struct ConfigurationDataLayout_001
     [MarshalAs(UnmanagedType.ByValArray, SizeConst = 36)]
     public byte[] targetAFRValues;
 
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 60)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = ConfigDataConstants_001.EEPROM_NUM_OPTIONS)]
     public ushort[] ECUOptions;
 }

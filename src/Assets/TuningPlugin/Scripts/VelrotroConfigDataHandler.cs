@@ -44,13 +44,13 @@ public static class VelrotroConfigDataHandler {
 		activeDataGridList.Clear();
 
 		try {
-			XmlSerializer x = new XmlSerializer (typeof(ConfigurationDataLayout_001));
+			XmlSerializer serializer = new XmlSerializer (typeof(ConfigurationDataLayout_001));
 			using (FileStream fs = new FileStream (filename, FileMode.Open)) {
 				XmlReaderSettings settings = new XmlReaderSettings ();
 				settings.DtdProcessing = DtdProcessing.Prohibit;
 				settings.XmlResolver = null;
 				XmlReader reader = XmlReader.Create (fs, settings);
-				activeConfigData = (ConfigurationDataLayout_001)x.Deserialize (reader);
+				activeConfigData = (ConfigurationDataLayout_001)serializer.Deserialize (reader);
 			}
 
 		} catch (Exception e) {
