@@ -62,7 +62,7 @@ public static class GridManager {
         UnityEngine.PlayerPrefs.SetString("labelAllPoints", !GridFlags.labelAllPoints ? "false" : "true");
     }
     public static void RemoveGrid(int gridIndex) {
-        if ((object)mCurrentGrid == (object)mGridList[gridIndex]) {
+        if (mCurrentGrid == mGridList[gridIndex]) {
             SetGrid(-1);
         }
         mGridList.Remove(mGridList[gridIndex]);
@@ -91,7 +91,7 @@ public static class GridManager {
             DialManager.SavePrefs();
             DialManager.HideAll();
         } else {
-            if ((object)mCurrentGrid == (object)mGridList[gridIndex]) {
+            if (mCurrentGrid == mGridList[gridIndex]) {
                 return;
             }
             if (mCurrentRenderer != null) {

@@ -34,8 +34,7 @@ public class MenuIcons : MonoBehaviour
 		}
 		else if (VelrotroConfigDataHandler.serialHandler != null && VelrotroConfigDataHandler.serialHandler.SerialPortIsOpen)			
 		{
-			System.DateTime currentTime = System.DateTime.Now;
-			if(currentTime.Ticks - flashTimer > 10000 * flashTimeMs)
+			if(System.DateTime.Now.Ticks - flashTimer > System.TimeSpan.TicksPerMillisecond * flashTimeMs)
 			{
 				flashTimer = System.DateTime.Now.Ticks;
 				flashOn = !flashOn;						

@@ -13,8 +13,7 @@ public static class UIManager
 		camPosZ = -6.0f;
 		camDist = 200.0f;
 		camDistMax = 200.0f;
-        Vector3 mousePos = Input.mousePosition; //store inital mouse position
-        oldMouseX = mousePos.x;
+        oldMouseX = Input.mousePosition.x; //store inital mouse position
         oldMouseY = Input.mousePosition.y;
 		GridFlags.zoomFactor = (1.0f - camDist / camDistMax);
 
@@ -32,8 +31,7 @@ public static class UIManager
 		camPosX = 0.0f;
 		camPosZ = -60.0f;
 		camDist = 85.0f;
-        Vector3 mousePos = Input.mousePosition; //store inital mouse position
-        oldMouseX = mousePos.x;
+        oldMouseX = Input.mousePosition.x; //store inital mouse position
         oldMouseY = Input.mousePosition.y;
 		GridFlags.zoomFactor = (1.0f - camDist / camDistMax);
 
@@ -47,14 +45,14 @@ public static class UIManager
 		float yVal = 0.0f;
 		float zVal = 0.0f;
 
-		yVal = -((float)camDist * Mathf.Sin((float)camRotX));
-		zVal = -((float)camDist * Mathf.Cos((float)camRotX));
+		yVal = -(camDist * Mathf.Sin(camRotX));
+		zVal = -(camDist * Mathf.Cos(camRotX));
 
-		xVal = (float)((float)zVal * (Mathf.Sin((float)camRotY))); //zVal is calculated with equatiion above. This line calculates the 'hypotenuse' of x and z to get the xyz vector of the distance from camDist
-		zVal = (float)((float)zVal * (Mathf.Cos((float)camRotY)));
+		xVal = (zVal * (Mathf.Sin(camRotY))); //zVal is calculated with equatiion above. This line calculates the 'hypotenuse' of x and z to get the xyz vector of the distance from camDist
+		zVal = (zVal * (Mathf.Cos(camRotY)));
 
-		Vector3 lookAt = new Vector3((float)camPosX, -3, (float)camPosZ);
-		Camera.main.transform.position = new Vector3(((float)xVal + (float)camPosX), (float)yVal, ((float)zVal + (float)camPosZ));
+		Vector3 lookAt = new Vector3(camPosX, -3, camPosZ);
+		Camera.main.transform.position = new Vector3((xVal + camPosX), yVal, (zVal + camPosZ));
 		Camera.main.transform.LookAt(lookAt);
     }
 
@@ -125,7 +123,7 @@ public static class UIManager
 
     }
     public static void Update() {
-        Vector2 tempCamPos;
+        Vector2 flatForward;
         if (GridManager.IsGrid2D()) 
         {
             mouseScroll = -Input.GetAxis("Mouse ScrollWheel") * 40f;
@@ -207,7 +205,7 @@ public static class UIManager
                 camDist = 10.0f; //constrain the lower end (too zoomed in)
             }
             RecalculateCamera();
-            GridFlags.zoomFactor = (float)(1 - camDist / camDistMax); //recalculate how coloured outter cylinder should be
+            GridFlags.zoomFactor = (1 - camDist / camDistMax); //recalculate how coloured outter cylinder should be
         }
         if (Input.GetMouseButtonDown(1) || Input.GetKeyUp(KeyCode.LeftShift)) //begin rotating if right mouse pressed
 		{
@@ -219,8 +217,8 @@ public static class UIManager
             float diffX = (Input.mousePosition.x - oldMouseX) / 200.0f;
             float diffY = (Input.mousePosition.y - oldMouseY) / 200.0f;
 
-			camRotY += (float)diffX;
-			camRotX += (float)diffY;
+			camRotY += diffX;
+			camRotX += diffY;
 
             if (camRotX < -1.57f)
             {
@@ -244,14 +242,14 @@ public static class UIManager
 
 		}
 		else if (Input.GetMouseButton(2) || Input.GetKey(KeyCode.Tab)) { //continue panning with mouse updates.
-			tempCamPos = new Vector2 (0,0);
-            tempCamPos.x = Camera.main.transform.forward.x;
-			tempCamPos.y = Camera.main.transform.forward.z;
-			tempCamPos.Normalize();
+			flatForward = new Vector2 (0,0);
+            flatForward.x = Camera.main.transform.forward.x;
+			flatForward.y = Camera.main.transform.forward.z;
+			flatForward.Normalize();
 			camPosX -= Camera.main.transform.right.x * (Input.mousePosition.x-oldMouseX) / 500.0f * camDist;
 			camPosZ -= Camera.main.transform.right.z * (Input.mousePosition.x-oldMouseX) / 500.0f * camDist;
-			camPosX -= tempCamPos.x * (Input.mousePosition.y-oldMouseY) / 500.0f * camDist;
-			camPosZ -= tempCamPos.y * (Input.mousePosition.y-oldMouseY) / 500.0f * camDist;
+			camPosX -= flatForward.x * (Input.mousePosition.y-oldMouseY) / 500.0f * camDist;
+			camPosZ -= flatForward.y * (Input.mousePosition.y-oldMouseY) / 500.0f * camDist;
 			oldMouseX = Input.mousePosition.x;
 			oldMouseY = Input.mousePosition.y;
 			if (camPosX < -GridManager.GetMaxWidth()/2)

@@ -44,9 +44,9 @@ public static class MenuManager
     {
         bool bHit = false;
 
-        bool lastMouseState = Input.GetMouseButtonDown(0);
+        bool mouseClicked = Input.GetMouseButtonDown(0);
 
-		if( lastMouseState == false )
+		if( mouseClicked == false )
 			return false;
 
         for( int i = 0; i < openMenus.Count; i++)
@@ -62,7 +62,7 @@ public static class MenuManager
             bHit = gridTabs.SweepButtons();
         }
 
-        if (lastMouseState )
+        if (mouseClicked )
         {
             if (!bHit)
             {
@@ -196,8 +196,7 @@ public static class MenuManager
             case MenuButton.EMenuActionType.MAT_AddDial:
                 {
                     CloseAllMenus();
-                    Vector3 v3 = Input.mousePosition;
-                    DialManager.CreateDial((int)v3.x - 140, (int)Input.mousePosition.y- 56, true, -1);
+                    DialManager.CreateDial((int)Input.mousePosition.x - 140, (int)Input.mousePosition.y- 56, true, -1);
 
                 }break;
             case MenuButton.EMenuActionType.MAT_RemoveAllDials:
@@ -258,7 +257,7 @@ public static class MenuManager
                     break;
                 if (VelrotroConfigDataHandler.serialHandler != null)
                     VelrotroConfigDataHandler.serialHandler.CloseSerialPort();
-                VelrotroConfigDataHandler.serialHandler = new VelroTroECUInterface_001(comPortStrings[buttonID], 19200);
+                VelrotroConfigDataHandler.serialHandler = new VelroTroECUInterface_001(comPortStrings[buttonID], VelroTroSerialConstants_001.baudRate);
                 PlayerPrefs.SetString("COMPORT", comPortStrings[buttonID]);
 				break;
         }

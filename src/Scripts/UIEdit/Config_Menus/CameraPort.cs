@@ -3,7 +3,7 @@ using UnityEngine;
 //An Orthogaphic camera viewport with access to the current map.
 public class CameraPort : DragMenu
 {
-    private const int textWidth = 256;
+    private const int textureSize = 256;
     private Camera secondCamera;
     private bool render;
     private Texture2D mCameraTexture;
@@ -31,8 +31,8 @@ public class CameraPort : DragMenu
             secondCamera.transform.LookAt(new Vector3(lerpData.transform.position.x, 0, lerpData.transform.position.z));
         
             Object.DestroyImmediate(mCameraTexture);
-            mCameraTexture = new Texture2D(textWidth, textWidth);
-            RenderTexture rt = new RenderTexture(textWidth, textWidth, 0);
+            mCameraTexture = new Texture2D(textureSize, textureSize);
+            RenderTexture rt = new RenderTexture(textureSize, textureSize, 0);
             secondCamera.targetTexture = rt;
             secondCamera.Render();
             RenderTexture.active = rt;
@@ -53,14 +53,14 @@ public class CameraPort : DragMenu
         Drag();
 
         if (expand && render)
-            mBackgroundRect = new Rect(mX, mY, 256 + 8, 256 + 50);
+            mBackgroundRect = new Rect(mX, mY, textureSize + 8, textureSize + 50);
         else
-            mBackgroundRect = new Rect(mX, mY, 256 + 8, 50);
+            mBackgroundRect = new Rect(mX, mY, textureSize + 8, 50);
 
         if (expand && render)
         {
             GUILayout.BeginArea(mBackgroundRect, "Orthographic View", GUI.skin.window);
-            GUILayout.Space(256);
+            GUILayout.Space(textureSize);
         }
         else
             GUILayout.BeginArea(mBackgroundRect, string.Empty, GUI.skin.window);
@@ -83,7 +83,7 @@ public class CameraPort : DragMenu
 
         if (expand && render)
         {
-            GUI.DrawTexture(new Rect(mX + 4, mY + 18, 256, 256), mCameraTexture);
+            GUI.DrawTexture(new Rect(mX + 4, mY + 18, textureSize, textureSize), mCameraTexture);
         }
 
         Drag();

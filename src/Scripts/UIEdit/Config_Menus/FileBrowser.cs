@@ -112,9 +112,9 @@ public class FileBrowser : DragMenu
 		mIsLoading = isLoading;
 	}
 
-    public void SetIsXML(bool isLoading)
+    public void SetIsXML(bool isXml)
     {
-        mIsXml = isLoading;
+        mIsXml = isXml;
     }
 
 	public string[] SearchDirForFiles(){
@@ -179,9 +179,9 @@ public class FileBrowser : DragMenu
 				GridManager.SetGrid(0);
 			}
 
-            OptionsMenu reload = GameObject.Find("Grid").GetComponent<OptionsMenu>();
-            if (reload != null)
-                reload.ReloadData();
+            OptionsMenu optionsMenu = GameObject.Find("Grid").GetComponent<OptionsMenu>();
+            if (optionsMenu != null)
+                optionsMenu.ReloadData();
 
             GridFlags.gridDataChanged = true;
 		}
